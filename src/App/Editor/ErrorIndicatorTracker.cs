@@ -1,0 +1,205 @@
+using System;
+using ActiproSoftware.Text;
+using ActiproSoftware.Text.Implementation;
+using ActiproSoftware.Text.Tagging;
+using System.Windows.Controls;
+using System.Windows;
+using ActiproSoftware.Text.Tagging.Implementation;
+using NationalInstruments.MISAZA.SourceEditor;
+
+namespace App.Editor
+{
+	internal class ErrorIndicatorTracker : IDisposable
+	{
+		private IEditorDocument document;
+		private EditorDocumentLinesChangedNotifier linesChangedNotifier;
+		private bool suspendPatching;
+
+		public void Dispose()
+		{
+			this.UnregisterLinesChangedNotifierCallbacks();
+		}
+
+		ErrorIndicatorTagger errorIndicatorColumnTagger
+		{ 
+			 get
+			{
+				return document.GetTagger<ErrorIndicatorTagger, IIndicatorTag>(true);
+			}
+		}
+		WarningIndicatorTagger customErrorIndicatorLineTagger
+		{ 
+			 get
+			{
+				return document.GetTagger<WarningIndicatorTagger, IIndicatorTag>(true);
+			}
+		}
+		
+		bool DisposeLineIndicatorsImmediately
+		{
+			get
+			{
+				return disposeLineIndicatorsImmediately;
+			}
+
+			set
+			{
+				disposeLineIndicatorsImmediately = value;
+			}
+		}
+
+		bool DisposeColumnIndicatorsImmediately
+		{
+			get
+			{
+				return disposeColumnIndicatorsImmediately;
+			}
+
+			set
+			{
+				disposeColumnIndicatorsImmediately = value;
+			}
+		}
+	
+		public ErrorIndicatorLineList LineStore
+		{
+			 get
+			{
+				return errorIndicatorLines;
+			}
+		}
+	
+
+		bool disposeLineIndicatorsImmediately;
+		bool disposeColumnIndicatorsImmediately;
+		// does the actual error indicator data handling and patching
+		ErrorIndicatorLineList errorIndicatorLines = new ErrorIndicatorLineList();
+		
+		public ErrorIndicatorTracker(IEditorDocument _document, EditorDocumentLinesChangedNotifier _linesChangedNotifier)
+		{
+			this.DisposeLineIndicatorsImmediately = false;
+			this.DisposeColumnIndicatorsImmediately = false;
+			
+			this.document = _document;
+			this.document.Properties[(object)typeof(ErrorIndicatorLineList)] = (object)errorIndicatorLines;
+			this.linesChangedNotifier = _linesChangedNotifier;
+			
+			this.RegisterLinesChangedNotifierCallbacks();
+		}
+		
+		public void AddIndicator(int errorIndicatorLine, int column, string tagName, ErrorIndicatorSeverity severity)
+		{
+
+			ErrorIndicatorColumnElement columnElement = new ErrorIndicatorColumnElement(column, tagName, severity);
+			
+			if (severity == ErrorIndicatorSeverity.WarningAtIncludeDirective
+				|| severity == ErrorIndicatorSeverity.Warning ||
+				severity == ErrorIndicatorSeverity.Note)
+			{
+				this.DisposeLineIndicatorsImmediately = true;
+			}
+			else
+			{
+				this.DisposeColumnIndicatorsImmediately = true;
+			}
+		
+			errorIndicatorLines.AddColumnElement(errorIndicatorLine, columnElement);
+			
+			
+			this.DisposeIndicatorsDeferredIfWarranted();
+		}
+
+		public bool TryGetIndicator(int line, out ErrorIndicatorSeverity severity, out int lineBeforeShifting)
+		{
+			ErrorIndicatorLineElement lElement = errorIndicatorLines.FindInsertionIndex(line);
+			if (lElement != null)
+			{
+				lineBeforeShifting = lElement.LineBeforeShifting;
+				severity = lElement.Severity;
+				return true;
+			}
+			else
+			{
+				lineBeforeShifting = -1;
+				severity = ErrorIndicatorSeverity.Error;
+				return false;
+			}
+		}
+		
+		public void ClearIndicators()
+		{
+			errorIndicatorLines.ClearAll();
+			
+			this.DisposeLineIndicatorsImmediately = true;
+			this.DisposeColumnIndicatorsImmediately = true;
+			
+			DisposeIndicatorsDeferredIfWarranted();
+		}
+		
+		public void SuspendUpdates()
+		{
+			suspendPatching = true;
+		}
+		
+		public void ResumeUpdates()
+		{
+			suspendPatching = false;
+			
+			DisposeIndicatorsDeferredIfWarranted();
+		}
+
+	
+		void DisposeIndicatorsDeferredIfWarranted()
+		{
+			if (suspendPatching)
+			{
+				return;
+			}
+			
+			if (DisposeLineIndicatorsImmediately == true)
+			{
+				customErrorIndicatorLineTagger.RemoveAll();
+				
+				DisposeLineIndicatorsImmediately = false;
+			}
+			
+			if (DisposeColumnIndicatorsImmediately == true)
+			{
+				errorIndicatorColumnTagger.RemoveAll();
+				
+				DisposeColumnIndicatorsImmediately = false;
+			}
+		}
+
+		void linesChangedNotifier_linesDeletedEvent(LinesDeletedEventArgs eventArgs)
+		{
+			int startLine = eventArgs.StartLine;
+			int endLine = eventArgs.EndLine;
+
+			ErrorIndicatorLineElement lElementStart = errorIndicatorLines.FindInsertionIndex(startLine - 1);
+			ErrorIndicatorLineElement lElementEnd = errorIndicatorLines.FindInsertionIndex(endLine);
+			if (eventArgs.StartAndEndLineAreFullyMerged && (lElementStart == null || lElementEnd == null))
+				endLine--;
+
+			errorIndicatorLines.RemoveLines(startLine, endLine);
+		}
+		
+			
+		void linesChangedNotifier_linesShiftedEvent(LinesShiftedEventArgs eventArgs)
+		{
+			errorIndicatorLines.ShiftLines(eventArgs.StartLine, eventArgs.Delta);
+		}
+		
+		void RegisterLinesChangedNotifierCallbacks()
+		{
+            linesChangedNotifier.linesShiftedEvent += new EditorDocumentLinesChangedNotifier.LinesShiftedEventHandler(linesChangedNotifier_linesShiftedEvent);
+            linesChangedNotifier.linesDeletedEvent += new EditorDocumentLinesChangedNotifier.LinesDeletedEventHandler(linesChangedNotifier_linesDeletedEvent);
+		}
+		
+		void UnregisterLinesChangedNotifierCallbacks()
+		{
+			linesChangedNotifier.linesShiftedEvent -= new EditorDocumentLinesChangedNotifier.LinesShiftedEventHandler(linesChangedNotifier_linesShiftedEvent);
+			linesChangedNotifier.linesDeletedEvent -= new EditorDocumentLinesChangedNotifier.LinesDeletedEventHandler(linesChangedNotifier_linesDeletedEvent);
+		}
+	}
+}
