@@ -16,6 +16,14 @@ namespace App.Editor
         private LineOffsetList _grayTextLineNumberCollection;
 
         /// <summary>
+        /// Initializes a new instance of this class over the lines that the document's LineBreakPlan marks.
+        /// </summary>
+        public DimmedTextTagger(ICodeDocument document) : base(nameof(DimmedTextTagger), OrderingCache.GetFourOrderings(), document, true)
+        {
+            _grayTextLineNumberCollection = document.Properties[typeof(ColumnLineMarkDataExtrasProvider)] as LineOffsetList;
+        }
+
+        /// <summary>
         /// Returns an enumerable collection of the tags in the specified text snapshot ranges.
         /// </summary>
         /// <param name="snapshotRanges">The text snapshot ranges to iterate.</param>

@@ -11,11 +11,11 @@ namespace App.Editor
     {
         public static void SaveDocument(EditorDocument document, string path, Encoding encoding, string lineTerminator, bool applyPlan, LineBreakPlan plan)
         {
-            if (applyPlan && plan.HasInsertions())
+            if (applyPlan && plan.HasMarks())
             {
                 int lineCount = ((ICollection)document.CurrentSnapshot.Lines).Count;
                 int capacity = document.CurrentSnapshot.Length + lineCount * 4;
-                LineOffsetList insertionLines = plan.GetInsertionLines();
+                LineOffsetList insertionLines = plan.LineMarks;
                 StringBuilder stringBuilder = new StringBuilder(capacity);
                 int num = 0;
                 int count = insertionLines.Count;

@@ -61,7 +61,7 @@ namespace App.Editor
 
         void UndoSettingChanged()
         {
-            int assignUndoLevel = MISAZAPrefs.GetEditorPreference<int>(Constants.CodeOutlinerUndoLevels);
+            int assignUndoLevel = MISAZAPrefs.GetEditorPreference<int>(Constants.UndoLevelsPref);
 
             editorDoc.UndoHistory.RedoStack.Capacity = assignUndoLevel;
             editorDoc.UndoHistory.UndoStack.Capacity = assignUndoLevel;

@@ -255,7 +255,7 @@ namespace App.Editor
                 {
                     if (current == '#')
                     {
-                        directive = reader.PeekText(iPreprocessorDirective);
+                        directive = reader.SnapshotLine.Text;
                         if (PreprocessorOpenRegex.IsMatch(directive))
                         {
                             yield return new Encloser(EncloserKind.Preprocessor, EncloserDirection.Open,

@@ -32,7 +32,7 @@ namespace App.Editor
                 Encloser encloser2;
                 do
                 {
-                    encloser2 = EncloserScanner.ReadNextEncloser(textSnapshotReader, BraceKinds);
+                    encloser2 = EncloserScanner.FindUnbalancedEncloser(textSnapshotReader, BraceKinds);
                     if (encloser2 == null)
                     {
                         break;
@@ -41,7 +41,7 @@ namespace App.Editor
                 while (encloser2.State == EncloserState.Balanced || !encloser2.IsValidForBalancing(snapshot));
                 if (encloser2 != null)
                 {
-                    encloser = EncloserScanner.FindMatch(encloser2, snapshot, BraceKinds);
+                    encloser = EncloserScanner.MatchEncloser(encloser2, snapshot, BraceKinds);
                 }
             }
             if (encloser != null)
@@ -80,7 +80,7 @@ namespace App.Editor
             {
                 return false;
             }
-            Encloser encloser = EncloserScanner.FindMatch(start, snapshot, BraceKinds);
+            Encloser encloser = EncloserScanner.MatchEncloser(start, snapshot, BraceKinds);
             if (encloser == null)
             {
                 return false;
@@ -100,7 +100,7 @@ namespace App.Editor
                     var encloser = new Encloser(textSnapshotReader);
                     if (encloser.IsValidForBalancing(snapshot))
                     {
-                        var encloser2 = EncloserScanner.FindMatch(encloser, snapshot, BraceKinds);
+                        var encloser2 = EncloserScanner.MatchEncloser(encloser, snapshot, BraceKinds);
                         if (encloser2 != null)
                         {
                             return encloser2.Pair;

@@ -86,6 +86,13 @@ namespace App.Editor
     class ErrorIndicatorTagger : IndicatorTaggerBase
     {
         /// <summary>
+        /// Initializes a new instance of this class.
+        /// </summary>
+        public ErrorIndicatorTagger(ICodeDocument document) : base(nameof(ErrorIndicatorTagger), OrderingCache.GetEightOrderings(), document, true)
+        {
+        }
+
+        /// <summary>
         /// Returns true; this tagger is always enabled.
         /// </summary>
         protected override bool IsEnabled
@@ -107,6 +114,14 @@ namespace App.Editor
     /// </summary>
     class WarningIndicatorTagger : IndicatorTaggerBase, IDisposable
     {
+        /// <summary>
+        /// Initializes a new instance of this class, following the preference that shows the marks.
+        /// </summary>
+        public WarningIndicatorTagger(ICodeDocument document) : base(nameof(WarningIndicatorTagger), OrderingCache.GetNineOrderings(), document, true)
+        {
+            Manager.Instance.Preferences.preferencesValueChangedEvent += new Preferences.PreferencesValueChangedHandler(Preferences_PreferencesValueChanged);
+        }
+
         /// <summary>
         /// Event handler invoked when a preferences value has changed.
         /// </summary>

@@ -158,14 +158,14 @@ namespace App.Editor
 			
 			if (DisposeLineIndicatorsImmediately == true)
 			{
-				customErrorIndicatorLineTagger.RemoveAll();
+				customErrorIndicatorLineTagger.RefreshTags();
 				
 				DisposeLineIndicatorsImmediately = false;
 			}
 			
 			if (DisposeColumnIndicatorsImmediately == true)
 			{
-				errorIndicatorColumnTagger.RemoveAll();
+				errorIndicatorColumnTagger.RefreshTags();
 				
 				DisposeColumnIndicatorsImmediately = false;
 			}

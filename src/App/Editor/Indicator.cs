@@ -141,6 +141,10 @@ namespace App.Editor
 
 	internal class ExecutionStateTagger : CollectionTagger<ExecutionStateTag>
 	{
+		public ExecutionStateTagger(ICodeDocument document) : base(nameof(ExecutionStateTagger), OrderingCache.GetThreeOrderings(), document, true)
+		{
+		}
+
 		public void SetState(TextSnapshotRange textSnapshotRange, bool isSuspendedStack)
 		{
 			base.Clear();
@@ -204,6 +208,10 @@ namespace App.Editor
 
 	internal class ClassificationTagger: CollectionTagger<IClassificationTag>
 	{
+		public ClassificationTagger(ICodeDocument document) : base(nameof(ClassificationTagger), OrderingCache.GetEighteenPairOrderings(), document, true)
+		{
+		}
+
 		public void SetClassification(TextSnapshotRange textSnapshotRange, IClassificationType type)
 		{
 			base.Clear();

@@ -10,15 +10,19 @@ using System;
 
 namespace App.Editor
 {
-    internal class ParseDataHolder : IParseData
+    internal class ParseResult : IParseData
     {
-        private EncloserOutliningSource m_Data;
+        private SnapshotSource m_Data;
 
-        public EncloserOutliningSource Data
+        public SnapshotSource Data
         {
             get  { return m_Data; } 
             set { m_Data = value; } 
         }
+
+        public void SetSource(SnapshotSource source) => Data = source;
+
+        public SnapshotSource ᜀ() => Data;
     }
 
     /// <summary>

@@ -2,6 +2,9 @@ namespace App.Editor
 {using ActiproSoftware.Text.Parsing;using ActiproSoftware.Text.Parsing.Implementation;
 internal class SourceParser : ParserBase
 {
+public SourceParser() : base(nameof(SourceParser))
+{
+}
 public override IParseData Parse(IParseRequest request)
 {    if (request.Snapshot == null)
         return null;

@@ -19,6 +19,10 @@ namespace App.Editor
 	{
 		CDiagnosticsCollection m_diagnostics;
 
+		public SquiggleTagger(ICodeDocument document) : base(nameof(SquiggleTagger), OrderingCache.GetSixteenOrderings(), document, true)
+		{
+		}
+
 		private static Dictionary<DiagSeverity, IClassificationType> ersDict = new Dictionary<DiagSeverity, IClassificationType>
 			{
 				{ DiagSeverity.Err, MISAZAClassificationTypes.ErrorSquiggle },

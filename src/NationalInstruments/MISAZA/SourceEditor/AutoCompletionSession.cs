@@ -3,7 +3,6 @@ using ActiproSoftware.Text.RegularExpressions;
 using ActiproSoftware.Windows.Controls.SyntaxEditor;
 using ActiproSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt;
 using ActiproSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.Implementation;
-using NationalInstruments.MISAZA.SourceEditor.Resources;
 
 using System;
 using System.Collections.Generic;

@@ -360,8 +360,8 @@ namespace NationalInstruments.MISAZA.SourceEditor
         /// Gets the IClassificationType instance names should match the property names in this class
         /// </summary>
         /// <param name="type">The IClassificationType property name that we want to find the corresponding IClassificationType</param>
-        /// <returns>IClassificationType</returns>
-        public static IClassificationType GetClassificationType(string type) => typeof(MISAZAClassificationTypes).GetProperty(type).GetValue(null) as IClassificationType;
+        /// <returns>IClassificationType; a name that is no property here gets a new type keyed by that name</returns>
+        public static IClassificationType GetClassificationType(string type) => typeof(MISAZAClassificationTypes).GetProperty(type)?.GetValue(null) as IClassificationType ?? new ClassificationType(type);
 		
         #region Properties
 

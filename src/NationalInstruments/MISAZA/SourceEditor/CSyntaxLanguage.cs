@@ -22,6 +22,20 @@ namespace NationalInstruments.MISAZA.SourceEditor
         string newKeywordString;
         CodeSnippetSessionProvider codeSnippetSessionProvider;
 
+        public CSyntaxLanguage() : base("C")
+        {
+            LoadLanguageDefinition();
+            InitializeKeywordAndTypeTokenIdsToMatchEnums();
+            RegisterIndicatorQuickInfoProviderService();
+            RegisterStructureMatcherService();
+            RegisterCodeSnippetSessionProvider();
+            RegisterQuickInfoSessionFilter();
+
+            // apply the current values; later changes arrive through HandlePreferencesValueChanged
+            foreach (string key in new[] { Preferences.ExtraCommentDelimitersKey, Preferences.ShowAllCommentDelimitersKey, Preferences.ShowFunctionAndVariableSnippetsOnTabKey })
+                HandlePreferencesValueChanged(key, Manager.Instance.Preferences.GetEditorPreference<object>(key));
+        }
+
         private void LoadLanguageDefinition()
         {
             SyntaxLanguageDefinitionSerializer serializer = new SyntaxLanguageDefinitionSerializer();
@@ -48,6 +62,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
             this.codeSnippetSessionProvider = new CodeSnippetSessionProvider();
             this.codeSnippetSessionProvider.RootFolder = rootFolder;
             this.RegisterService(this.codeSnippetSessionProvider);
+            this.RegisterService<CodeSnippetProvider>(this.codeSnippetSessionProvider);
         }
 
         private void HandleShowFunctionAndVariableSnippetsOnTab(bool newBool) => this.codeSnippetSessionProvider.ShowSnippetsOnTab = newBool;
@@ -144,6 +159,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
             }
             else if (name == Preferences.ExtraCommentDelimitersKey)
             {
+                extraCommentDelimiters = ((string)newValue).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 HandleDisabledKeywordsInfoAvaliable((string)newValue);
             }
             else if (name == Preferences.ShowFunctionAndVariableSnippetsOnTabKey)

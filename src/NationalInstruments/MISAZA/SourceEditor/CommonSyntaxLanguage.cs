@@ -49,6 +49,14 @@ namespace NationalInstruments.MISAZA.SourceEditor
             this.RegisterService<CodeDocumentTaggerProvider<DimmedTextTagger>>(new CodeDocumentTaggerProvider<DimmedTextTagger>(typeof(DimmedTextTagger)));
             this.RegisterService<CodeDocumentTaggerProvider<ClassificationTagger>>(new CodeDocumentTaggerProvider<ClassificationTagger>(typeof(ClassificationTagger)));
             this.RegisterService<CodeDocumentTaggerProvider<HighlightTagger>>(new CodeDocumentTaggerProvider<HighlightTagger>(typeof(HighlightTagger)));
+            this.RegisterService<CodeDocumentTaggerProvider<ErrorIndicatorTagger>>(new CodeDocumentTaggerProvider<ErrorIndicatorTagger>(typeof(ErrorIndicatorTagger)));
+            this.RegisterService<CodeDocumentTaggerProvider<WarningIndicatorTagger>>(new CodeDocumentTaggerProvider<WarningIndicatorTagger>(typeof(WarningIndicatorTagger)));
+            this.RegisterService<CodeDocumentTaggerProvider<ExecutionStateTagger>>(new CodeDocumentTaggerProvider<ExecutionStateTagger>(typeof(ExecutionStateTagger)));
+            this.RegisterService<CodeDocumentTaggerProvider<SquiggleTagger>>(new CodeDocumentTaggerProvider<SquiggleTagger>(typeof(SquiggleTagger)));
+            this.RegisterService<CodeDocumentTaggerProvider<BreakpointIndicatorTagger>>(new CodeDocumentTaggerProvider<BreakpointIndicatorTagger>(typeof(BreakpointIndicatorTagger)));
+            this.RegisterService<CodeDocumentTaggerProvider<PreferenceTokenTagger>>(new CodeDocumentTaggerProvider<PreferenceTokenTagger>(typeof(PreferenceTokenTagger)));
+            this.RegisterService<TextViewTaggerProvider<ExecutionLineIndicator>>(new TextViewTaggerProvider<ExecutionLineIndicator>(typeof(ExecutionLineIndicator)));
+            this.RegisterService(new CompletionSessionHost());
         }
 
         protected virtual void HandlePreferencesValueChanged(string name, object newValue)

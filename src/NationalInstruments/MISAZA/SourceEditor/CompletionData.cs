@@ -1,7 +1,6 @@
 using System;
 using ActiproSoftware.Windows.Controls.SyntaxEditor;
 using ActiproSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt;
-using NationalInstruments.MISAZA.SourceEditor.Resources;
 
 namespace NationalInstruments.MISAZA.SourceEditor
 {

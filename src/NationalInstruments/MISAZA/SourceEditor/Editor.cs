@@ -674,7 +674,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
         }
         public int NumMergeableTextChanges
         {
-            get { return m_mergeableTextChangeModeManager.ChangeCount(); }
+            get { return m_mergeableTextChangeModeManager.ChangeCount; }
         }
     }
 }

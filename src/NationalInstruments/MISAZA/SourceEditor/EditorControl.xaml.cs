@@ -13,6 +13,7 @@ using ActiproSoftware.Windows.Controls.SyntaxEditor.Outlining;
 using ActiproSoftware.Text;
 using ActiproSoftware.Windows.Controls.SyntaxEditor.Primitives;
 using App.Editor;
+using TextRange = ActiproSoftware.Text.TextRange;
 
 namespace NationalInstruments.MISAZA.SourceEditor
 {
@@ -27,12 +28,16 @@ namespace NationalInstruments.MISAZA.SourceEditor
         private DataTooltipProvider      dataTooltipProvider;
         
         private ViewSelectionStore viewSelectionState;
+
+        private IEditorView layoutView; // the view whose TextAreaLayout InitializeEvents subscribed
         
         private PrintManager printManager;
 
         public IEditorEventHandlers EditorEventHandlers { get; private set; }
 
         public Editor editor { get; private set; }
+
+        public SyntaxEditor SyntaxEditor => codeEditor;
 
         public double SplitPercentage
         {
@@ -59,6 +64,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
             prototypeProvider = new FunctionPrototypeProvider(editorEventHandlers.FunctionPrototypeRequestNavigate, editorEventHandlers.FunctionHelpWebBrowserNavigating, ((EditorControlViewModel)DataContext).FunctionHelpClosed);
             
             InitializeComponent();
+            codeEditor.Document = editor.Document;
             
             InitializeCommandBindings();
             InitializeInputBindings();
@@ -328,8 +334,8 @@ namespace NationalInstruments.MISAZA.SourceEditor
 
 				if (host != null)
 				{
-					if (host.AutoCompletionSession().IsOpen) return true;
-					return host.ParamAssistCompletionSession().IsOpen;
+					if (host.AutoCompletionSession.IsOpen) return true;
+					return host.ParamAssistCompletionSession.IsOpen;
 				}
 
 				return false;
@@ -352,11 +358,11 @@ namespace NationalInstruments.MISAZA.SourceEditor
 		{
 			CompletionSessionHost host = ((ICodeDocument)codeEditor.Document).Language.GetService<CompletionSessionHost>();
 
-			if (host.AutoCompletionSession().IsOpen)
-				host.AutoCompletionSession().Close(false);
+			if (host.AutoCompletionSession.IsOpen)
+				host.AutoCompletionSession.Close(false);
 
-			else if (host.ParamAssistCompletionSession().IsOpen)
-				host.ParamAssistCompletionSession().Close(false);
+			else if (host.ParamAssistCompletionSession.IsOpen)
+				host.ParamAssistCompletionSession.Close(false);
 		}
 
 		public void UpdateOrCloseAutocompletionSession(bool updatePosition)
@@ -365,7 +371,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
 			{
 				var host = ((ICodeDocument)codeEditor.Document).Language.GetService<CompletionSessionHost>();
 					
-				var currOpenSession = host.AutoCompletionSession().IsOpen ? host.AutoCompletionSession() : host.ParamAssistCompletionSession();
+				var currOpenSession = host.AutoCompletionSession.IsOpen ? host.AutoCompletionSession : host.ParamAssistCompletionSession;
 
 				// update position of open sessions
 				if (updatePosition)
@@ -520,7 +526,6 @@ namespace NationalInstruments.MISAZA.SourceEditor
 			codeEditor.Loaded += ((EditorControlViewModel)DataContext).OnLoaded;
 			codeEditor.ContextMenuOpening += EditorEventHandlers.ContextMenuOpening;
 			codeEditor.IsVisibleChanged += ((EditorControlViewModel)DataContext).IsVisibleChanged;
-			codeEditor.MouseLeftButtonDown += EditorEventHandlers.PreviewMouseLeftButtonDown;
             codeEditor.MouseMove += EditorEventHandlers.MouseMove;
 			codeEditor.MouseLeave += ((EditorControlViewModel)DataContext).OnMouseLeave;
 			codeEditor.PreviewMouseLeftButtonDown += EditorEventHandlers.PreviewMouseLeftButtonDown;
@@ -531,7 +536,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
 			codeEditor.ViewSearch += EditorEventHandlers.ViewSearch;
 			codeEditor.ViewIsIncrementalSearchActiveChanged += EditorEventHandlers.ViewIsIncrementalSearchActiveChanged;
 
-			codeEditor.ActiveView.TextAreaLayout += ((EditorControlViewModel)DataContext).LayoutUpdated;
+			(layoutView = codeEditor.ActiveView).TextAreaLayout += ((EditorControlViewModel)DataContext).LayoutUpdated;
 
 			codeEditor.Document.TabSizeChanged += EditorEventHandlers.DocumentTabSizeChanged;
 			
@@ -606,7 +611,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
 			codeEditor.ViewSearch -= EditorEventHandlers.ViewSearch;
 			codeEditor.ViewIsIncrementalSearchActiveChanged -= EditorEventHandlers.ViewIsIncrementalSearchActiveChanged;
 
-			codeEditor.ActiveView.TextAreaLayout -= ((EditorControlViewModel)DataContext).LayoutUpdated;
+			layoutView.TextAreaLayout -= ((EditorControlViewModel)DataContext).LayoutUpdated;
 
 			codeEditor.Document.TabSizeChanged -= EditorEventHandlers.DocumentTabSizeChanged;
 

@@ -61,9 +61,25 @@ namespace NationalInstruments.MISAZA.SourceEditor
                 this.NotifyChanges(prefKey);
         }
 
+        // the view-model property that reads each preference, so that a changed preference reaches its binding
+        private static readonly Dictionary<string, string> _propertyNamesByPreference = new Dictionary<string, string>
+        {
+            { Preferences.IndentationGuideVisiblePropKey, nameof(ShowIndentationGuides) },
+            { Preferences.LineNumberVisiblePropKey, nameof(ShowLineNumbers) },
+            { Preferences.LineGlyphVisiblePropKey, nameof(ShowLineIcons) },
+            { Preferences.OverTypeModePropKey, nameof(OverwriteMode) },
+            { Preferences.HighlightingStylesRegPropKey, nameof(HighlightingStyleRegistry) },
+            { Preferences.ZoomLevelPropKey, nameof(ZoomLevel) },
+            { Preferences.WhitespaceVisiblePropKey, nameof(IsWhitespaceVisible) },
+            { Preferences.OutliningMarginVisiblePropKey, nameof(IsOutliningMarginVisible) },
+            { Preferences.WordWrapEnabledPropKey, nameof(IsWordWrapEnabled) },
+            { Preferences.WordWrapGlyphsVisiblePropKey, nameof(AreWordWrapGlyphsVisible) },
+            { Preferences.CaretColorPropKey, nameof(CaretColor) }
+        };
+
         private void NotifyChanges(string prefKey)
         {
-            PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(prefKey));
+            PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(_propertyNamesByPreference.TryGetValue(prefKey, out string propertyName) ? propertyName : prefKey));
         }
 
         private void NotifyPendingChanges()

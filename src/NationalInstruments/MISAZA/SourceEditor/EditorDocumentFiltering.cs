@@ -9,6 +9,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
         public const int MaxTextLineLength = 1020;
         public const int MaxUtf8BytesForWideChar = 3;
         public const int MaxNumLines = 1000000;
+        public const string InvalidCharReplacement = "?";
 
         public bool InvalidCharsReplacedForLastTextChange { get; set; }
         private bool isApplyingReplacement;
@@ -98,7 +99,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
                 if (!change.IsProgrammaticTextReplacement)
                 {
                     bool changedFound = true;
-                    string text = TextEncodingSupport.MakeStringAnsiCompatible(change.InsertedText, Preferences.FilteringIgnoredCharPreference, preferenceValue, out changedFound);
+                    string text = TextEncodingSupport.MakeStringAnsiCompatible(change.InsertedText, InvalidCharReplacement, preferenceValue, out changedFound);
                     if (changedFound)
                     {
                         if (change.IsTextReplacement || change.HasDeletion && change.HasInsertion)

@@ -13,6 +13,8 @@ using App.Editor;
 
 namespace NationalInstruments.MISAZA.SourceEditor
 {
+	public delegate void FunctionHelpClosedHandler(bool closeAllBrowseInfoSessions);
+
 	public class FunctionHelpProvider : QuickInfoProviderBase
 	{
 		private IEditorView m_activeEditor;
@@ -32,6 +34,12 @@ namespace NationalInstruments.MISAZA.SourceEditor
 		private NavigatingCancelEventHandler m_navigatingEventHandler;
 
 		private FunctionHelpClosedHandler m_functionHelpClosedHandler;
+
+		public FunctionHelpProvider(NavigatingCancelEventHandler navigatingEventHandler, FunctionHelpClosedHandler functionHelpClosedHandler)
+		{
+			m_navigatingEventHandler = navigatingEventHandler;
+			m_functionHelpClosedHandler = functionHelpClosedHandler;
+		}
 
 		protected override System.Collections.Generic.IEnumerable<Type> ContextTypes
 		{

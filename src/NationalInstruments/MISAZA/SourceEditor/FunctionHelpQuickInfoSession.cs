@@ -13,6 +13,7 @@ using ActiproSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt;
 using ActiproSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.Implementation;
 using ActiproSoftware.Windows.Controls.SyntaxEditor.Primitives;
 using ActiproSoftware.Text;
+using TextRange = ActiproSoftware.Text.TextRange;
 
 namespace NationalInstruments.MISAZA.SourceEditor
 {
@@ -362,6 +363,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
 				quickInfoControl.RemoveHandler(Hyperlink.RequestNavigateEvent, new RequestNavigateEventHandler(OnQuickInfoRequestNavigate));
 				quickInfoControl = null;
 			}
+			base.OnClosed(e);
 			sessionCloseHandler(ClosePrototype);
 		}
 
@@ -395,7 +397,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
 				WebBrowser webBrowser = Content as WebBrowser;
 				if (webBrowser != null)
 				{
-					webBrowser.LoadCompleted += new LoadCompletedEventHandler(OnContentClosed);
+					webBrowser.LoadCompleted += new LoadCompletedEventHandler(OnBrowserLoadCompleted);
 					webBrowser.ContextMenu = null;
 					webBrowser.Unloaded += new RoutedEventHandler(OnContentClosed);
 					MouseHook.Start();
@@ -445,6 +447,14 @@ namespace NationalInstruments.MISAZA.SourceEditor
 				args.Handled = true;
 				return;
 			}
+		}
+
+		private void OnBrowserLoadCompleted(object sender, NavigationEventArgs args)
+		{
+			// keys typed in the page go to the browser's own window, not to WPF: take them from the loaded document
+			HTMLDocumentEvents2_Event documentEvents = (HTMLDocumentEvents2_Event)((WebBrowser)sender).Document;
+			documentEvents.onkeydown += new HTMLDocumentEvents2_onkeydownEventHandler(OnHtmlKeyDown);
+			documentEvents.onkeyup += new HTMLDocumentEvents2_onkeyupEventHandler(OnHtmlKeyUp);
 		}
 
 		private bool OnHtmlKeyUp(IHTMLEventObj eventObj)

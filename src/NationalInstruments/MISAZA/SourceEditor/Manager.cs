@@ -19,7 +19,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
         private readonly List<Editor> editors = new List<Editor>();
         private readonly Preferences preferences = new Preferences();
         private readonly ResourceManager resourceManager = new ResourceManager();
-        private readonly object messagesManager = new MessagesManager();
+        private readonly dynamic messagesManager = new MessagesManager();
 
         private Manager()
         {
@@ -72,7 +72,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
             }
         }
 
-        public object MessagesManager
+        public dynamic MessagesManager
         {
             get
             {

@@ -31,7 +31,12 @@ namespace NationalInstruments.MISAZA.SourceEditor
                 "Command",
                 "Graph",
                 "None",
-                "Unknown"
+                "Unknown",
+                "AutoCompleteFilterFunctions",
+                "AutoCompleteFilterMacros",
+                "AutoCompleteFilterVariables",
+                "AutoCompleteFilterTypedefs",
+                "AutoCompleteFilterMiscellaneous"
             };
             // Create empty dictionary of statuses.
             mMessagesProperties = new Dictionary<string, object>();

@@ -12,6 +12,29 @@ namespace NationalInstruments.MISAZA.SourceEditor
 {
     public class Preferences
     {
+        public const string AutoIndentingKey = EditorPreferences.EnableSmartIndent;
+        public const string ShowAllCommentDelimitersKey = "ShowAllCommentDelimiters";
+        public const string ExtraCommentDelimitersKey = "ExtraCommentDelimiters";
+        public const string ShowFunctionAndVariableSnippetsOnTabKey = "ShowFunctionAndVariableSnippetsOnTab";
+        public const string PreferenceShowIndicatorMarks = "ShowIndicatorMarks";
+        public const string IndentationGuideVisiblePropKey = "IndentationGuideVisible";
+        public const string LineNumberVisiblePropKey = EditorPreferences.ShowLineNumbers;
+        public const string LineGlyphVisiblePropKey = "LineGlyphVisible";
+        public const string OverTypeModePropKey = EditorPreferences.EnableOverstrikeMode;
+        public const string HighlightingStylesRegPropKey = Resources.Editor;
+        public const string ZoomLevelPropKey = "TextView.ZoomLevel";
+        public const string WhitespaceVisiblePropKey = EditorPreferences.ShowWhitespace;
+        public const string OutliningMarginVisiblePropKey = "OutliningMarginVisible";
+        public const string WordWrapEnabledPropKey = EditorPreferences.EnableWordWrap;
+        public const string WordWrapGlyphsVisiblePropKey = "WordWrapGlyphsVisible";
+        public const string CaretColorPropKey = "CaretColor";
+        public const string AutomaticallyMoveCursorAfterPastePropKey = "AutomaticallyMoveCursorAfterPaste";
+
+        // Keys of document properties that the Editor sets
+        public const string ReadOnlyIgnoreProperty = Editor.ReadOnlyKey;
+        public const string FilteringIgnoredCharPreference = Editor.ContentsCodepageKey;
+        public const string AllowInvalidTextPreference = Editor.ContentsCodepageKey;
+
         public Preferences()
         {
             editorPreferencesDictionary = new Dictionary<string, object>();
@@ -42,6 +65,20 @@ namespace NationalInstruments.MISAZA.SourceEditor
             editorPreferencesDictionary.Add(EditorPreferences.IndentTabsMode, false);
             editorPreferencesDictionary.Add(EditorPreferences.DefaultFormattingStyle, 0);
             editorPreferencesDictionary.Add(EditorPreferences.UseAltArrowKeysToManipulateText, true);
+            editorPreferencesDictionary.Add(ShowAllCommentDelimitersKey, false);
+            editorPreferencesDictionary.Add(ExtraCommentDelimitersKey, string.Empty);
+            editorPreferencesDictionary.Add(ShowFunctionAndVariableSnippetsOnTabKey, false);
+            editorPreferencesDictionary.Add(PreferenceShowIndicatorMarks, true);
+            editorPreferencesDictionary.Add(IndentationGuideVisiblePropKey, false);
+            editorPreferencesDictionary.Add(LineGlyphVisiblePropKey, true);
+            editorPreferencesDictionary.Add(ZoomLevelPropKey, 1d);
+            editorPreferencesDictionary.Add(OutliningMarginVisiblePropKey, true);
+            editorPreferencesDictionary.Add(WordWrapGlyphsVisiblePropKey, false);
+            editorPreferencesDictionary.Add(CaretColorPropKey, 0);
+            editorPreferencesDictionary.Add(AutomaticallyMoveCursorAfterPastePropKey, true);
+            editorPreferencesDictionary.Add(Constants.UndoLevelsPref, 100);
+            editorPreferencesDictionary.Add(Constants.AlwaysSpacesInsteadOfTabsPref, false);
+            editorPreferencesDictionary.Add(Constants.EnableCodeOutlinerPref, true);
             SetDefaultPrintingPreferences();
             SetDefaultClassificationStyles();
         }

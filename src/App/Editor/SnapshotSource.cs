@@ -5,9 +5,9 @@ using NationalInstruments.MISAZA.SourceEditor;
 
 namespace App.Editor
 {
-    internal class EncloserOutliningSource : RangeOutliningSourceBase
+    internal class SnapshotSource : RangeOutliningSourceBase
     {
-        static EncloserOutliningSource()
+        static SnapshotSource()
         {
             outlinedKinds = EncloserKind.CurlyBrace | EncloserKind.SingleLineComment |
                             EncloserKind.MultiLineComment | EncloserKind.MixedCommentGroup |
@@ -33,7 +33,7 @@ namespace App.Editor
             };
         }
 
-        public EncloserOutliningSource(ITextSnapshot snapshot) : base(snapshot)
+        public SnapshotSource(ITextSnapshot snapshot) : base(snapshot)
         {
             foreach (Encloser encloser in EncloserScanner.CollectEnclosers(snapshot.GetReader(0), outlinedKinds, true))
             {

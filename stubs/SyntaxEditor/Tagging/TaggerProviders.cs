@@ -1,0 +1,47 @@
+// Stand-in for the editor framework, written from the project's calls.
+using System;
+
+namespace ActiproSoftware.Text.Tagging.Implementation
+{
+    /// <summary>Creates one tagger of type <typeparamref name="T"/> per code document.</summary>
+    public class CodeDocumentTaggerProvider<T> where T : class
+    {
+        public CodeDocumentTaggerProvider(Type taggerType)
+        {
+            this.TaggerType = taggerType ?? typeof(T);
+        }
+
+        internal Type TaggerType { get; }
+
+        /// <summary>Returns the document's tagger, creating it through its ctor(ICodeDocument) and storing it in
+        /// the document's Properties under typeof(T) the first time.</summary>
+        public ITagger<TTag> GetTagger<TTag>(ICodeDocument document) where TTag : ITag
+        {
+            return GetOrCreate(document, this.TaggerType) as ITagger<TTag>;
+        }
+
+        internal static T GetOrCreate(ICodeDocument document, Type taggerType)
+        {
+            if (document == null)
+                return null;
+            object value;
+            if (document.Properties.TryGetValue(typeof(T), out value) && value is T existing)
+                return existing;
+            T tagger = Activator.CreateInstance(taggerType, document) as T;
+            if (tagger != null)
+                document.Properties[typeof(T)] = tagger;
+            return tagger;
+        }
+    }
+
+    /// <summary>Names the tagger type used for text views.</summary>
+    public class TextViewTaggerProvider<T> where T : class
+    {
+        public TextViewTaggerProvider(Type taggerType)
+        {
+            this.TaggerType = taggerType;
+        }
+
+        internal Type TaggerType { get; }
+    }
+}
