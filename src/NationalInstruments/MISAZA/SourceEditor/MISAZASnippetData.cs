@@ -196,12 +196,10 @@ namespace NationalInstruments.MISAZA.SourceEditor
 
         public int CompareTo(ErrorIndicatorColumnElement other)
         {
-            if (Severity == ErrorIndicatorSeverity.Error || Severity == ErrorIndicatorSeverity.WarningAtIncludeDirective)
-            {
-                if (other.Severity == ErrorIndicatorSeverity.Error || other.Severity == ErrorIndicatorSeverity.WarningAtIncludeDirective)
-                    return 0;
-                return -1;
-            }
+            bool isError = Severity == ErrorIndicatorSeverity.Error || Severity == ErrorIndicatorSeverity.WarningAtIncludeDirective;
+            bool otherIsError = other.Severity == ErrorIndicatorSeverity.Error || other.Severity == ErrorIndicatorSeverity.WarningAtIncludeDirective;
+            if (isError != otherIsError)
+                return isError ? -1 : 1;
 
             if (Column == other.Column)
             {
