@@ -28,8 +28,6 @@ namespace NationalInstruments.MISAZA.SourceEditor
         private DataTooltipProvider      dataTooltipProvider;
         
         private ViewSelectionStore viewSelectionState;
-
-        private IEditorView layoutView; // the view whose TextAreaLayout InitializeEvents subscribed
         
         private PrintManager printManager;
 
@@ -526,6 +524,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
 			codeEditor.Loaded += ((EditorControlViewModel)DataContext).OnLoaded;
 			codeEditor.ContextMenuOpening += EditorEventHandlers.ContextMenuOpening;
 			codeEditor.IsVisibleChanged += ((EditorControlViewModel)DataContext).IsVisibleChanged;
+			codeEditor.MouseLeftButtonDown += EditorEventHandlers.PreviewMouseLeftButtonDown;
             codeEditor.MouseMove += EditorEventHandlers.MouseMove;
 			codeEditor.MouseLeave += ((EditorControlViewModel)DataContext).OnMouseLeave;
 			codeEditor.PreviewMouseLeftButtonDown += EditorEventHandlers.PreviewMouseLeftButtonDown;
@@ -536,7 +535,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
 			codeEditor.ViewSearch += EditorEventHandlers.ViewSearch;
 			codeEditor.ViewIsIncrementalSearchActiveChanged += EditorEventHandlers.ViewIsIncrementalSearchActiveChanged;
 
-			(layoutView = codeEditor.ActiveView).TextAreaLayout += ((EditorControlViewModel)DataContext).LayoutUpdated;
+			codeEditor.ActiveView.TextAreaLayout += ((EditorControlViewModel)DataContext).LayoutUpdated;
 
 			codeEditor.Document.TabSizeChanged += EditorEventHandlers.DocumentTabSizeChanged;
 			
@@ -611,7 +610,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
 			codeEditor.ViewSearch -= EditorEventHandlers.ViewSearch;
 			codeEditor.ViewIsIncrementalSearchActiveChanged -= EditorEventHandlers.ViewIsIncrementalSearchActiveChanged;
 
-			layoutView.TextAreaLayout -= ((EditorControlViewModel)DataContext).LayoutUpdated;
+			codeEditor.ActiveView.TextAreaLayout -= ((EditorControlViewModel)DataContext).LayoutUpdated;
 
 			codeEditor.Document.TabSizeChanged -= EditorEventHandlers.DocumentTabSizeChanged;
 
