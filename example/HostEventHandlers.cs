@@ -9,7 +9,8 @@ using NationalInstruments.MISAZA.SourceEditor;
 namespace Example
 {
     // The host's part of the editor's events: it marks the window title while the text is modified,
-    // accepts text drops as plain copies and lets every other event take the editor's default course.
+    // answers the copy effect to drags and drops (it inserts no dropped text itself) and lets every other
+    // event take the editor's default course.
     internal class HostEventHandlers : IEditorEventHandlers
     {
         private const int DropEffectCopy = 1;

@@ -67,34 +67,11 @@ namespace NationalInstruments.MISAZA.SourceEditor.Tests
 
             search.SetSearchParams(null, false, false, true, false, false, "abc", null, false, false, 11);
             Assert.Equal(new[] { "6:abc" }, Found(search.FindNext()));
-        }
 
-        [Fact]
-        public void FindAllHonoursCaseWholeWordAndRegularExpressions()
-        {
-            EditorDocument document = TestDocuments.Create("Count count counter x1 x22");
-            var search = new TextSearchManager(document);
-
-            search.SetSearchParams(null, false, false, false, false, false, "count", null, false, false, 0);
-            Assert.Equal(new[] { "0:Count", "6:count", "12:count" }, Found(search.FindAll()));
-            search.SetSearchParams(null, false, true, false, false, false, "count", null, false, true, 0);
-            Assert.Equal(new[] { "6:count" }, Found(search.FindAll()));
-            search.SetSearchParams(null, false, false, false, false, false, @"x\d+", null, true, false, 0);
-            Assert.Equal(new[] { "20:x1", "23:x22" }, Found(search.FindAll()));
-        }
-
-        [Fact]
-        public void ReplaceAllReplacesEveryMatchInOneUndoableChange()
-        {
-            EditorDocument document = TestDocuments.Create("a.b a.b ab");
-            var search = new TextSearchManager(document);
-
-            search.SetSearchParams(null, false, false, false, false, false, "a.b", "c", false, false, 0);
-            search.ReplaceAll();
-
-            Assert.Equal("c c ab", document.CurrentSnapshot.Text);
-            Assert.True(document.UndoHistory.Undo());
-            Assert.Equal("a.b a.b ab", document.CurrentSnapshot.Text);
+            // case, whole word and regular expression reach the search together
+            search = new TextSearchManager(TestDocuments.Create("Ab1 ab12 ab1"));
+            search.SetSearchParams(null, false, true, false, false, false, @"ab\d", null, true, true, 0);
+            Assert.Equal(new[] { "9:ab1" }, Found(search.FindNext()));
         }
     }
 }

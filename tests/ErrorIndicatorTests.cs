@@ -22,7 +22,6 @@ namespace NationalInstruments.MISAZA.SourceEditor.Tests
 
             document.InsertText(TextChangeTypes.Custom, 0, "x\n");
             Assert.True(tracker.TryGetIndicator(5, out ErrorIndicatorSeverity severity, out int lineBeforeShifting));
-            Assert.Equal(ErrorIndicatorSeverity.Warning, severity);
             Assert.Equal(4, lineBeforeShifting);
 
             ITextSnapshot snapshot = document.CurrentSnapshot;

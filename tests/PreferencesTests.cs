@@ -25,16 +25,21 @@ namespace NationalInstruments.MISAZA.SourceEditor.Tests
         }
 
         [Fact]
-        public void LineLongerThanTheLimitIsRefused()
+        public void LineLongerThanTheLimitInUtf8BytesIsRefused()
         {
             var document = TestDocuments.Create("abc");
             var filtering = new EditorDocumentFiltering(document);
             LineLimitsExceededEventArgs exceeded = null;
             filtering.lineLimitsExceededEvent += e => exceeded = e;
+            // three bytes a character: 3 + 339 * 3 bytes fill the limit exactly, one more character passes it
+            string atLimit = "abc" + new string('\u4e2d', (EditorDocumentFiltering.MaxTextLineLength - 3) / 3);
 
-            document.InsertText(TextChangeTypes.Custom, 3, new string('a', EditorDocumentFiltering.MaxTextLineLength));
+            document.InsertText(TextChangeTypes.Custom, 3, atLimit.Substring(3));
+            Assert.Equal(atLimit, document.CurrentSnapshot.Text);
+            Assert.Null(exceeded);
+            document.InsertText(TextChangeTypes.Custom, 0, "\u4e2d");
 
-            Assert.Equal("abc", document.CurrentSnapshot.Text);
+            Assert.Equal(atLimit, document.CurrentSnapshot.Text);
             Assert.True(exceeded.LineLengthExcdeeded);
             Assert.False(exceeded.NumLinesExceeded);
         }

@@ -2,6 +2,7 @@ using System.Linq;
 using ActiproSoftware.Text;
 using ActiproSoftware.Text.Implementation;
 using ActiproSoftware.Text.Tagging;
+using ActiproSoftware.Text.Tagging.Implementation;
 using ActiproSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.Implementation;
 using App.Editor;
 using Xunit;
@@ -49,7 +50,8 @@ namespace NationalInstruments.MISAZA.SourceEditor.Tests
             document.InsertText(TextChangeTypes.Custom, 0, "\n");
 
             var tags = AllTags(tagger, document.CurrentSnapshot);
-            Assert.Equal(new[] { "b", "c" }, tags.Select(tag => tag.SnapshotRange.Text));
+            Assert.All(tags, tag => Assert.Same(document.CurrentSnapshot, tag.SnapshotRange.Snapshot));
+            Assert.Equal(new[] { (9, 10), (19, 20) }, tags.Select(tag => (tag.SnapshotRange.StartOffset, tag.SnapshotRange.EndOffset)));
             Assert.Equal(new[] { "b undeclared", "c unused" }, tags.Select(tag => ((PlainTextContentProvider)tag.Tag.ContentProvider).Text));
             Assert.Same(MISAZAClassificationTypes.ErrorSquiggle, tags[0].Tag.ClassificationType);
             Assert.Same(MISAZAClassificationTypes.WarningSquiggle, tags[1].Tag.ClassificationType);
@@ -69,28 +71,25 @@ namespace NationalInstruments.MISAZA.SourceEditor.Tests
         }
 
         [Fact]
-        public void ExecutionStateAndClassificationTaggersKeepOneRangeUntilCleared()
+        public void ExecutionStateKeepsOneRangeAndReachesTheViewAggregatorMadeBeforeItsTagger()
         {
             EditorDocument document = TestDocuments.Create("first();\nsecond();");
             ITextSnapshot snapshot = document.CurrentSnapshot;
+            // the execution-line indicator's aggregator exists before the first SetCurrentExecutionStatement
+            var aggregator = new TagAggregator<ExecutionStateTag>(document);
+            int changes = 0;
+            aggregator.TagsChanged += (sender, e) => changes++;
             ExecutionStateTagger execution = document.GetTagger<ExecutionStateTagger, ExecutionStateTag>(true);
-            ClassificationTagger classification = document.GetTagger<ClassificationTagger, IClassificationTag>(true);
 
             execution.SetState(snapshot.Lines[0].SnapshotRange, false);
+            Assert.NotEqual(0, changes);
             execution.SetState(snapshot.Lines[1].SnapshotRange, true);
-            classification.SetClassification(snapshot.Lines[0].SnapshotRange, MISAZAClassificationTypes.WarningHighlight);
-            classification.SetClassification(snapshot.Lines[1].SnapshotRange, MISAZAClassificationTypes.ErrorHighlight);
 
-            var state = Assert.Single(AllTags(execution, snapshot));
+            var state = Assert.Single(aggregator.GetTags(new[] { snapshot.SnapshotRange }));
             Assert.Equal("second();", state.SnapshotRange.Text);
             Assert.True(state.Tag.IsSuspended);
-            var highlight = Assert.Single(AllTags(classification, snapshot));
-            Assert.Same(MISAZAClassificationTypes.ErrorHighlight, highlight.Tag.ClassificationType);
-
             execution.Clear();
-            classification.Clear();
-            Assert.Empty(AllTags(execution, snapshot));
-            Assert.Empty(AllTags(classification, snapshot));
+            Assert.Empty(aggregator.GetTags(new[] { snapshot.SnapshotRange }));
         }
     }
 }

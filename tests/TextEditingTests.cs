@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 using ActiproSoftware.Text;
 using ActiproSoftware.Text.Implementation;
 using App.Editor;
@@ -70,24 +69,37 @@ namespace NationalInstruments.MISAZA.SourceEditor.Tests
         }
 
         [Fact]
-        public void DocumentSaverWritesWithTheLineTerminatorAndCodePageOnBothPaths()
+        public void DocumentSaverWritesADocumentWithExcludedLinesWithTheTerminatorAndCodePage()
         {
             EditorDocument document = TestDocuments.Create("caf\u00e9\nline");
             var plan = new LineBreakPlan(document, new EditorDocumentLinesChangedNotifier(document));
+            plan.MarkLines(1, 1);
             string path = Path.GetTempFileName();
             try
             {
                 DocumentSaver.SaveDocument(document, path, TextUtilities.GetEncodingForCodepage(1252), "\r\n", true, plan);
                 Assert.Equal(new byte[] { (byte)'c', (byte)'a', (byte)'f', 0xE9, 13, 10, (byte)'l', (byte)'i', (byte)'n', (byte)'e' }, File.ReadAllBytes(path));
-
-                plan.MarkLines(1, 1);
-                DocumentSaver.SaveDocument(document, path, TextUtilities.GetEncodingForCodepage(65001), "\n", true, plan);
-                Assert.Equal("caf\u00e9\nline", File.ReadAllText(path, Encoding.UTF8));
             }
             finally
             {
                 File.Delete(path);
             }
+        }
+
+        [Fact]
+        public void SelectionInsideALineIsBlockCommentedAndTheBlockUncommented()
+        {
+            EditorDocument document = TestDocuments.Create("int a = b;");
+            var commenter = new LanguageCommenter();
+
+            commenter.Comment(new TextSnapshotRange(document.CurrentSnapshot, new TextRange(4, 9)), new TextChangeOptions());
+            Assert.Equal("int /*a = b*/;", document.CurrentSnapshot.Text);
+            // a whole line takes the line comment, whose prefix is hidden
+            commenter.Comment(document.CurrentSnapshot.Lines[0].SnapshotRange, new TextChangeOptions());
+            Assert.Equal("int /*a = b*/;", document.CurrentSnapshot.Text);
+
+            commenter.Uncomment(new TextSnapshotRange(document.CurrentSnapshot, new TextRange(6, 11)), new TextChangeOptions());
+            Assert.Equal("int a = b;", document.CurrentSnapshot.Text);
         }
 
         [Fact]

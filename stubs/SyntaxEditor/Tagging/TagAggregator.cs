@@ -1,10 +1,15 @@
 // Stand-in for the editor framework, written from the project's calls.
 using System;
 using System.Collections.Generic;
+using ActiproSoftware.Text.Implementation;
 
 namespace ActiproSoftware.Text.Tagging.Implementation
 {
-    /// <summary>Merges the tags of every tagger of <typeparamref name="T"/> stored in a document's Properties.</summary>
+    /// <summary>
+    /// Merges the tags of every tagger of <typeparamref name="T"/> stored in a document's Properties. The taggers of
+    /// that tag type that the document's language provides are created with the aggregator, so it hears their changes
+    /// from the first one on.
+    /// </summary>
     public class TagAggregator<T> : ITagAggregator<T> where T : ITag
     {
         private readonly ICodeDocument document;
@@ -14,6 +19,14 @@ namespace ActiproSoftware.Text.Tagging.Implementation
         public TagAggregator(ICodeDocument document)
         {
             this.document = document;
+            if (document != null)
+            {
+                foreach (IDocumentTaggerProvider provider in SyntaxLanguage.GetServices<IDocumentTaggerProvider>(document.Language))
+                {
+                    if (typeof(ITagger<T>).IsAssignableFrom(provider.TaggerType))
+                        provider.GetOrCreateTagger(document);
+                }
+            }
             this.FindTaggers();
         }
 

@@ -3,15 +3,28 @@ using System;
 
 namespace ActiproSoftware.Text.Tagging.Implementation
 {
+    /// <summary>A language's document tagger provider, found among its services whatever its tagger type.</summary>
+    internal interface IDocumentTaggerProvider
+    {
+        Type TaggerType { get; }
+        object GetOrCreateTagger(ICodeDocument document);
+    }
+
+    /// <summary>A language's view tagger provider, found among its services whatever its tagger type.</summary>
+    internal interface IViewTaggerProvider
+    {
+        Type TaggerType { get; }
+    }
+
     /// <summary>Creates one tagger of type <typeparamref name="T"/> per code document.</summary>
-    public class CodeDocumentTaggerProvider<T> where T : class
+    public class CodeDocumentTaggerProvider<T> : IDocumentTaggerProvider where T : class
     {
         public CodeDocumentTaggerProvider(Type taggerType)
         {
             this.TaggerType = taggerType ?? typeof(T);
         }
 
-        internal Type TaggerType { get; }
+        public Type TaggerType { get; }
 
         /// <summary>Returns the document's tagger, creating it through its ctor(ICodeDocument) and storing it in
         /// the document's Properties under typeof(T) the first time.</summary>
@@ -19,6 +32,8 @@ namespace ActiproSoftware.Text.Tagging.Implementation
         {
             return GetOrCreate(document, this.TaggerType) as ITagger<TTag>;
         }
+
+        object IDocumentTaggerProvider.GetOrCreateTagger(ICodeDocument document) => GetOrCreate(document, this.TaggerType);
 
         internal static T GetOrCreate(ICodeDocument document, Type taggerType)
         {
@@ -34,14 +49,14 @@ namespace ActiproSoftware.Text.Tagging.Implementation
         }
     }
 
-    /// <summary>Names the tagger type used for text views.</summary>
-    public class TextViewTaggerProvider<T> where T : class
+    /// <summary>Names the tagger type that each editor view creates, through its ctor(IEditorView), for a document of the language.</summary>
+    public class TextViewTaggerProvider<T> : IViewTaggerProvider where T : class
     {
         public TextViewTaggerProvider(Type taggerType)
         {
             this.TaggerType = taggerType;
         }
 
-        internal Type TaggerType { get; }
+        public Type TaggerType { get; }
     }
 }

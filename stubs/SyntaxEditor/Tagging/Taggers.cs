@@ -1,6 +1,7 @@
 // Stand-in for the editor framework, written from the project's calls.
 using System.Collections.Generic;
 using ActiproSoftware.Text.Lexing;
+using ActiproSoftware.Windows.Controls.SyntaxEditor;
 
 namespace ActiproSoftware.Text.Tagging.Implementation
 {
@@ -37,8 +38,15 @@ namespace ActiproSoftware.Text.Tagging.Implementation
         }
     }
 
-    /// <summary>Delimiter highlighting tagger of a text view (a shell; view taggers are UI).</summary>
+    /// <summary>Delimiter highlighting tagger of a text view (a shell; view taggers are UI). Each view creates
+    /// one for its document's language; it keeps the view.</summary>
     public class DelimiterHighlightTagger
     {
+        public DelimiterHighlightTagger(IEditorView view)
+        {
+            this.View = view;
+        }
+
+        public IEditorView View { get; }
     }
 }

@@ -19,6 +19,7 @@ public class CodeDocument : ICodeDocument
     private int tabSize = 4;
     private ITextSnapshot parsedSnapshot;
     private IParseData parseData;
+    private bool isModified;
 
     public CodeDocument()
     {
@@ -30,13 +31,25 @@ public class CodeDocument : ICodeDocument
     public string Text => current.Text;
     public PropertyDictionary Properties { get; } = new PropertyDictionary();
     public UndoHistory UndoHistory { get; }
-    /// <summary>Set by every applied change.</summary>
-    public bool IsModified { get; set; }
+    /// <summary>Set by every applied change; IsModifiedChanged reports each change of the flag, whatever sets it.</summary>
+    public bool IsModified
+    {
+        get => isModified;
+        set
+        {
+            if (value == isModified)
+                return;
+            isModified = value;
+            IsModifiedChanged?.Invoke(this, EventArgs.Empty);
+        }
+    }
     /// <summary>While set, no change is applied.</summary>
     public bool IsReadOnly { get; set; }
     public bool AutoConvertTabsToSpaces { get; set; }
 
     public event EventHandler TabSizeChanged;
+    public event EventHandler IsModifiedChanged;
+    public event EventHandler LanguageChanged;
     /// <summary>Raised before a change is committed; handlers may cancel it or apply another change.</summary>
     public event EventHandler<TextSnapshotChangingEventArgs> TextChanging;
     public event EventHandler<TextSnapshotChangedEventArgs> TextChanged;
@@ -55,7 +68,7 @@ public class CodeDocument : ICodeDocument
         }
     }
 
-    /// <summary>The language; never null (setting null restores a plain language without services).</summary>
+    /// <summary>The language; never null (setting null restores a plain language without services). Raises LanguageChanged.</summary>
     public ISyntaxLanguage Language
     {
         get => language;
@@ -64,6 +77,7 @@ public class CodeDocument : ICodeDocument
             language = value ?? new SyntaxLanguage("PlainText");
             parsedSnapshot = null;
             parseData = null;
+            LanguageChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 

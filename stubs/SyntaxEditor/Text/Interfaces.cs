@@ -187,6 +187,7 @@ public interface ITextDocument
     bool AutoConvertTabsToSpaces { get; set; }
     UndoHistory UndoHistory { get; }
     event EventHandler TabSizeChanged;
+    event EventHandler IsModifiedChanged;
     event EventHandler<TextSnapshotChangingEventArgs> TextChanging;
     event EventHandler<TextSnapshotChangedEventArgs> TextChanged;
     void SetText(string text);
@@ -209,6 +210,7 @@ public interface ICodeDocument : ITextDocument
     PropertyDictionary Properties { get; }
     ISyntaxLanguage Language { get; set; }
     IParseData ParseData { get; }
+    event EventHandler LanguageChanged;
 }
 
 /// <summary>A document shown by the editor.</summary>

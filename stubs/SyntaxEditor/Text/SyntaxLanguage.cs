@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using ActiproSoftware.Text.Analysis;
 using ActiproSoftware.Text.Lexing;
 using ActiproSoftware.Text.Lexing.Implementation;
@@ -32,6 +33,10 @@ public class SyntaxLanguage : ISyntaxLanguage
     }
 
     public bool UnregisterService<T>() where T : class => services.Remove(typeof(T));
+
+    /// <summary>The language's services that are a <typeparamref name="T"/>, whatever type they are registered under.</summary>
+    internal static IEnumerable<T> GetServices<T>(ISyntaxLanguage language) where T : class =>
+        language is SyntaxLanguage syntaxLanguage ? syntaxLanguage.services.Values.OfType<T>().ToList() : new List<T>();
 
     public void RegisterLineCommenter(ILineCommenter commenter) => RegisterService(commenter);
     public void RegisterWordBreakFinder(IWordBreakFinder finder) => RegisterService(finder);

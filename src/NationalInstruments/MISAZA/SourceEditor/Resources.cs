@@ -7,7 +7,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
     {
         public const string Editor = "Editor";
         public const string MonospacedFontFamilyName = "Consolas";
-        public const string ClassificationTypeMisaza_blank = "blank";
+        public const string ClassificationTypeMisaza_blank = Editor;
         public const string ClassificationTypeMisaza_preprocessor_directive_name = "preprocessor_directive_name";
         public const string ClassificationTypeMisaza_preprocessor_directive_definition = "preprocessor_directive_definition";
         public const string ClassificationTypeMisaza_preprocessor_directive_file_name = "preprocessor_directive_file_name";

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows;
 using ActiproSoftware.Text;
+using ActiproSoftware.Text.Implementation;
 using ActiproSoftware.Text.Tagging;
 using ActiproSoftware.Text.Tagging.Implementation;
 using ActiproSoftware.Windows.Controls.SyntaxEditor.Highlighting;
@@ -20,6 +21,7 @@ namespace ActiproSoftware.Windows.Controls.SyntaxEditor.Primitives
     {
         private readonly EditorViewSelection selection;
         private readonly LineCollection visibleLines;
+        private readonly Dictionary<Type, object> viewTaggers = new Dictionary<Type, object>();
 
         internal EditorView(SyntaxEditor editor)
         {
@@ -100,6 +102,21 @@ namespace ActiproSoftware.Windows.Controls.SyntaxEditor.Primitives
         public void ResumeSelectionEvents(bool raiseEventIfChanged) => selection.Resume(raiseEventIfChanged);
 
         public ITagAggregator<T> CreateTagAggregator<T>() where T : ITag => new TagAggregator<T>(SyntaxEditor.Document);
+
+        /// <summary>
+        /// Creates, through its constructor that takes the view, each view tagger that the document's language registers
+        /// through a TextViewTaggerProvider and that the view does not hold yet; a new document starts them afresh.
+        /// </summary>
+        internal void CreateViewTaggers(bool newDocument)
+        {
+            if (newDocument)
+                viewTaggers.Clear();
+            foreach (IViewTaggerProvider provider in SyntaxLanguage.GetServices<IViewTaggerProvider>(SyntaxEditor.Document.Language))
+            {
+                if (provider.TaggerType != null && !viewTaggers.ContainsKey(provider.TaggerType))
+                    viewTaggers[provider.TaggerType] = Activator.CreateInstance(provider.TaggerType, this);
+            }
+        }
 
         internal int FirstVisibleLine => Math.Max(0, Math.Min(FirstVisiblePosition.Line, CurrentSnapshot.Lines.Count - 1));
 

@@ -36,6 +36,8 @@ namespace ActiproSoftware.Windows.Controls.SyntaxEditor
         public static EditActionCommand UntabifySelectedLines => Get<UntabifySelectedLinesAction>();
         public static EditActionCommand TransposeLines => Get<TransposeLinesAction>();
         public static EditActionCommand TransposeWords => Get<TransposeWordsAction>();
+        public static EditActionCommand CommentLines => Get<CommentLinesAction>();
+        public static EditActionCommand UncommentLines => Get<UncommentLinesAction>();
         public static EditActionCommand MoveDown => Get<MoveDownAction>();
         public static EditActionCommand MoveLeft => Get<MoveLeftAction>();
         public static EditActionCommand MovePageDown => Get<MovePageDownAction>();

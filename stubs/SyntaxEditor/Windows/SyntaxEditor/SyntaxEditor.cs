@@ -21,7 +21,6 @@ namespace ActiproSoftware.Windows.Controls.SyntaxEditor
     {
         private readonly EditorView view;
         private IEditorDocument document;
-        private bool wasModified;
 
         public SyntaxEditor()
         {
@@ -66,7 +65,10 @@ namespace ActiproSoftware.Windows.Controls.SyntaxEditor
 
         #endregion
 
-        /// <summary>The edited document; never null. Replacing it moves the text-changed forwarding to the new one.</summary>
+        /// <summary>
+        /// The edited document; never null. Replacing it moves the text-changed and modified-flag forwarding to the
+        /// new one, and the view creates the view taggers of its language, again whenever that language changes.
+        /// </summary>
         public IEditorDocument Document
         {
             get => document;
@@ -75,12 +77,15 @@ namespace ActiproSoftware.Windows.Controls.SyntaxEditor
                 if (value == null || value == document) return;
                 if (document != null)
                 {
-                    document.TextChanging -= OnDocumentTextChanging;
                     document.TextChanged -= OnDocumentTextChanged;
+                    document.IsModifiedChanged -= OnDocumentIsModifiedChanged;
+                    document.LanguageChanged -= OnDocumentLanguageChanged;
                 }
                 document = value;
-                document.TextChanging += OnDocumentTextChanging;
                 document.TextChanged += OnDocumentTextChanged;
+                document.IsModifiedChanged += OnDocumentIsModifiedChanged;
+                document.LanguageChanged += OnDocumentLanguageChanged;
+                view.CreateViewTaggers(true);
             }
         }
 
@@ -106,8 +111,8 @@ namespace ActiproSoftware.Windows.Controls.SyntaxEditor
         public event EventHandler<TextViewEventArgs> ViewIsIncrementalSearchActiveChanged;
 #pragma warning restore CS0067
 
-        /// <summary>Returns the view at a placement; only the top-left view exists.</summary>
-        public IEditorView GetView(EditorViewPlacement placement) => placement == EditorViewPlacement.TopLeft ? view : null;
+        /// <summary>Returns the view at a placement; only the bottom-left view, the one of an unsplit editor, exists.</summary>
+        public IEditorView GetView(EditorViewPlacement placement) => placement == EditorViewPlacement.BottomLeft ? view : null;
 
         /// <summary>Without a text layout nothing can be hit, so the result always has type None.</summary>
         public IHitTestResult HitTest(Point point) => new HitTestResult(view);
@@ -116,18 +121,12 @@ namespace ActiproSoftware.Windows.Controls.SyntaxEditor
 
         internal void RaiseViewSelectionChanged(IEditorView source) => ViewSelectionChanged?.Invoke(this, new EditorViewSelectionEventArgs(source));
 
-        private void OnDocumentTextChanging(object sender, TextSnapshotChangingEventArgs e) => wasModified = document.IsModified;
-
-        /// <summary>Forwards the change, then reports a change of the document's IsModified flag.</summary>
-        private void OnDocumentTextChanged(object sender, TextSnapshotChangedEventArgs e)
-        {
+        private void OnDocumentTextChanged(object sender, TextSnapshotChangedEventArgs e) =>
             DocumentTextChanged?.Invoke(this, new EditorSnapshotChangedEventArgs(e.OldSnapshot, e.NewSnapshot, e.TextChange));
-            if (document.IsModified != wasModified)
-            {
-                wasModified = document.IsModified;
-                DocumentIsModifiedChanged?.Invoke(this, new RoutedEventArgs(null, this));
-            }
-        }
+
+        private void OnDocumentIsModifiedChanged(object sender, EventArgs e) => DocumentIsModifiedChanged?.Invoke(this, new RoutedEventArgs(null, this));
+
+        private void OnDocumentLanguageChanged(object sender, EventArgs e) => view.CreateViewTaggers(false);
 
         protected override int VisualChildrenCount => 1;
 
