@@ -54,7 +54,7 @@ namespace ActiproSoftware.Text.Tagging.Implementation
     {
         public TextViewTaggerProvider(Type taggerType)
         {
-            this.TaggerType = taggerType;
+            this.TaggerType = taggerType ?? typeof(T);
         }
 
         public Type TaggerType { get; }

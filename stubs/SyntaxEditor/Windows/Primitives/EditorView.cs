@@ -113,7 +113,7 @@ namespace ActiproSoftware.Windows.Controls.SyntaxEditor.Primitives
                 viewTaggers.Clear();
             foreach (IViewTaggerProvider provider in SyntaxLanguage.GetServices<IViewTaggerProvider>(SyntaxEditor.Document.Language))
             {
-                if (provider.TaggerType != null && !viewTaggers.ContainsKey(provider.TaggerType))
+                if (!viewTaggers.ContainsKey(provider.TaggerType))
                     viewTaggers[provider.TaggerType] = Activator.CreateInstance(provider.TaggerType, this);
             }
         }
