@@ -238,8 +238,11 @@ namespace App.Editor
 
 		public void RemoveLines(int startLine, int endLine)
 		{
-			if (startLine <= endLine)
-				items.RemoveAll((ErrorIndicatorLineElement x) => { return (x.Line >= startLine) && (x.Line <= endLine);});		
+			lock(syncRoot)
+			{
+				if (startLine <= endLine)
+					items.RemoveAll((ErrorIndicatorLineElement x) => { return (x.Line >= startLine) && (x.Line <= endLine);});		
+			}
 		}
 
 		public ErrorIndicatorLineElement FindInsertionIndex(int line)

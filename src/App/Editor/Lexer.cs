@@ -66,13 +66,14 @@ namespace App.Editor
             StructureMatchResultCollection structureMatchResults = new StructureMatchResultCollection();
             structureMatchResults.Add(new StructureMatchResult(new TextSnapshotRange(snapshot, startOffset, startOffset + 1))
             {
-                IsSource = true,
+                IsSource = chOffset == startOffset,
                 MatchEdges = StructureMatchEdges.Start,
                 NavigationSnapshotOffset = new TextSnapshotOffset(snapshot, startOffset)
             });
 
             structureMatchResults.Add(new StructureMatchResult(new TextSnapshotRange(snapshot, endOffset, endOffset + 1))
             {
+                IsSource = chOffset == endOffset,
                 MatchEdges = StructureMatchEdges.Start,
                 NavigationSnapshotOffset = new TextSnapshotOffset(snapshot, endOffset)
 

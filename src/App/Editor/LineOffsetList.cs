@@ -26,8 +26,11 @@ namespace App.Editor
         /// </summary>
         public void RemoveLineRange(int value0, int value1)
         {
-            if (value0 <= value1)
-                items.RemoveAll(delegate(int i) { return (i >= value0 && i <= value1); });
+            lock (syncRoot)
+            {
+                if (value0 <= value1)
+                    items.RemoveAll(delegate(int i) { return (i >= value0 && i <= value1); });
+            }
         }
     }
 }

@@ -600,6 +600,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
 			codeEditor.Loaded -= ((EditorControlViewModel)DataContext).OnLoaded;
 			codeEditor.ContextMenuOpening -= EditorEventHandlers.ContextMenuOpening;
 			codeEditor.IsVisibleChanged -= ((EditorControlViewModel)DataContext).IsVisibleChanged;
+			codeEditor.MouseLeftButtonDown -= EditorEventHandlers.PreviewMouseLeftButtonDown;
 			codeEditor.MouseMove -= EditorEventHandlers.MouseMove;
 			codeEditor.MouseLeave -= ((EditorControlViewModel)DataContext).OnMouseLeave;
 			codeEditor.PreviewMouseLeftButtonDown -= EditorEventHandlers.PreviewMouseLeftButtonDown;

@@ -150,6 +150,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
 		public void RemoveAllErrorIndicators()
 		{
 			p_list.Clear();
+			this.NumberOfErrors = 0;
 		}
 
 		private void ConstructErrorTag()

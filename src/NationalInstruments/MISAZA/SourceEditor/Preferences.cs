@@ -287,7 +287,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
 
         public void SetEditorPreference(string key, object value)
         {
-            if (editorPreferencesDictionary[key] != value)
+            if (!Equals(editorPreferencesDictionary[key], value))
             {
                 editorPreferencesDictionary[key] = value;
                 preferencesValueChangedEvent(key, value);

@@ -27,8 +27,8 @@ namespace NationalInstruments.MISAZA.SourceEditor
       bool result = false;
       try
       {
-        PrintServer printServer = new PrintServer();
-        PrintQueueCollection printQueues = printServer.GetPrintQueues(new EnumeratedPrintQueueTypes[] { EnumeratedPrintQueueTypes.Local, EnumeratedPrintQueueTypes.Connections });
+        using PrintServer printServer = new PrintServer();
+        using PrintQueueCollection printQueues = printServer.GetPrintQueues(new EnumeratedPrintQueueTypes[] { EnumeratedPrintQueueTypes.Local, EnumeratedPrintQueueTypes.Connections });
         PrintQueue printQueue = null;
         foreach (PrintQueue item in printQueues)
         {
@@ -43,7 +43,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
           throw new Exception(HTMLDocumentEvents2_onkeypressEventHandler.b("6b6c65696a6e6b716d6b41516b4b526e6f4d48666b4c655070616e626f4e536978676f70647074716176794c677Fo", 3));
         }
         PrintDialog printDialog = new PrintDialog();
-        printQueue.MergeAndValidatePrintTicket(printQueue.DefaultPrintTicket, printTicket);
+        printTicket = printQueue.MergeAndValidatePrintTicket(printQueue.DefaultPrintTicket, printTicket).ValidatedPrintTicket;
         printDialog.PrintQueue = printQueue;
         printDialog.PrintTicket = printTicket;
         this.PreparePrintSettings(documentTitle);
