@@ -84,8 +84,8 @@ namespace NationalInstruments.MISAZA.SourceEditor
             TextSnapshotRange snapshotLineRange = snapshotLine.SnapshotRange;
             foreach (var versionRange in collection)
             {
-                TextSnapshotRange versionRange2 = versionRange.VersionRange.Translate(snapshotLine.Snapshot);
-                if (versionRange2 == snapshotLineRange || versionRange2.OverlapsWith(snapshotLineRange))
+                TextSnapshotRange translatedRange = versionRange.VersionRange.Translate(snapshotLine.Snapshot);
+                if (translatedRange == snapshotLineRange || translatedRange.OverlapsWith(snapshotLineRange))
                     return versionRange;
             }
 

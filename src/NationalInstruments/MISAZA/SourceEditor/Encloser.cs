@@ -126,10 +126,10 @@ namespace NationalInstruments.MISAZA.SourceEditor
         {
             if (Kind.MatchesKinds(EncloserKind.Paranthesis | EncloserKind.SquareBrace | EncloserKind.CurlyBrace))
             {
-                var __offset = this.GetOffset(snapshot);
-                var __reader = snapshot.GetReader(__offset);
+                var offset = this.GetOffset(snapshot);
+                var reader = snapshot.GetReader(offset);
 
-                var token = __reader.Token;
+                var token = reader.Token;
                 if (token != null)
                 {
                     if (token.Key == "Boolean" ||
