@@ -12,36 +12,36 @@ namespace App.Editor
 
         public static bool TryGetEnclosingRange(ITextSnapshot snapshot, TextPosition position, IEditorViewSelection selection, ref TextPositionRange range)
         {
-            int num = snapshot.PositionToOffset(position);
+            int offset = snapshot.PositionToOffset(position);
             Encloser encloser = null;
             if (!IsWholeEnclosedSelection(selection))
             {
-                encloser = FindEncloser(snapshot, num, false);
+                encloser = FindEncloser(snapshot, offset, false);
             }
             else
             {
-                num = selection.FirstOffset;
-                if (num <= 0)
+                offset = selection.FirstOffset;
+                if (offset <= 0)
                 {
                     return false;
                 }
             }
             if (encloser == null)
             {
-                ITextSnapshotReader textSnapshotReader = snapshot.GetReader(num);
-                Encloser encloser2;
+                ITextSnapshotReader reader = snapshot.GetReader(offset);
+                Encloser unbalanced;
                 do
                 {
-                    encloser2 = EncloserScanner.FindUnbalancedEncloser(textSnapshotReader, BraceKinds);
-                    if (encloser2 == null)
+                    unbalanced = EncloserScanner.FindUnbalancedEncloser(reader, BraceKinds);
+                    if (unbalanced == null)
                     {
                         break;
                     }
                 }
-                while (encloser2.State == EncloserState.Balanced || !encloser2.IsValidForBalancing(snapshot));
-                if (encloser2 != null)
+                while (unbalanced.State == EncloserState.Balanced || !unbalanced.IsValidForBalancing(snapshot));
+                if (unbalanced != null)
                 {
-                    encloser = EncloserScanner.MatchEncloser(encloser2, snapshot, BraceKinds);
+                    encloser = EncloserScanner.MatchEncloser(unbalanced, snapshot, BraceKinds);
                 }
             }
             if (encloser != null)
@@ -50,9 +50,9 @@ namespace App.Editor
                 TextPosition lastPosition = encloser.Pair.GetPosition();
                 if (firstPosition > lastPosition)
                 {
-                    TextPosition textPosition = firstPosition;
+                    TextPosition swap = firstPosition;
                     firstPosition = lastPosition;
-                    lastPosition = textPosition;
+                    lastPosition = swap;
                 }
                 lastPosition = NextPosition(snapshot, lastPosition);
                 range = new TextPositionRange(firstPosition, lastPosition);
@@ -90,20 +90,20 @@ namespace App.Editor
 
         public static Encloser FindEncloser(ITextSnapshot snapshot, int offset, bool backwardOnly = false)
         {
-            ITextSnapshotReader textSnapshotReader = snapshot.GetReader(offset);
-            foreach (int num in (backwardOnly ? BackwardOffsets : NearOffsets))
+            ITextSnapshotReader reader = snapshot.GetReader(offset);
+            foreach (int delta in (backwardOnly ? BackwardOffsets : NearOffsets))
             {
-                var num2 = offset + num;
-                if (IsInRange(snapshot, num2))
+                var candidateOffset = offset + delta;
+                if (IsInRange(snapshot, candidateOffset))
                 {
-                    textSnapshotReader.Offset = num2;
-                    var encloser = new Encloser(textSnapshotReader);
+                    reader.Offset = candidateOffset;
+                    var encloser = new Encloser(reader);
                     if (encloser.IsValidForBalancing(snapshot))
                     {
-                        var encloser2 = EncloserScanner.MatchEncloser(encloser, snapshot, BraceKinds);
-                        if (encloser2 != null)
+                        var match = EncloserScanner.MatchEncloser(encloser, snapshot, BraceKinds);
+                        if (match != null)
                         {
-                            return encloser2.Pair;
+                            return match.Pair;
                         }
                     }
                 }
