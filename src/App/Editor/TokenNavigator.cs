@@ -23,34 +23,34 @@ namespace App.Editor
 
         public bool TryGoToToken(bool untilChange, int tokenId, out TextPositionRange tokenAt)
         {
-            bool __result;
+            bool result;
             if (untilChange && m_Reader.Token != null && m_Reader.Token.Id == tokenId)
-                __result = true;
+                result = true;
             else
-                __result = m_Reader.GoToNextTokenWithId(tokenId);
+                result = m_Reader.GoToNextTokenWithId(tokenId);
 
-            tokenAt      = (__result == false) ? new TextPositionRange() : m_Reader.Token.PositionRange;
+            tokenAt      = (result == false) ? new TextPositionRange() : m_Reader.Token.PositionRange;
 
-            return __result;
+            return result;
         }
 
         public bool TryGoToNextTokenExcluding(bool untilChange, int[] tokenIds, out TextPositionRange tokenAt, out int tokenId)
         {
-            Predicate<IToken> __tokenPredicate = (__token) =>
+            Predicate<IToken> tokenPredicate = (token) =>
             {
-                if (__token != null)
-                    return (Array.IndexOf(tokenIds, __token.Id) < 0) ? true : false;
+                if (token != null)
+                    return (Array.IndexOf(tokenIds, token.Id) < 0) ? true : false;
 
                 return false;
             };
 
-            bool __result = false;
-            if (untilChange && __tokenPredicate(m_Reader.Token))
-                __result = true;
+            bool result = false;
+            if (untilChange && tokenPredicate(m_Reader.Token))
+                result = true;
             else
-                __result = m_Reader.GoToNextToken(__tokenPredicate);
+                result = m_Reader.GoToNextToken(tokenPredicate);
 
-            if (__result == true)
+            if (result == true)
             {
                 tokenAt = m_Reader.Token.PositionRange;
                 tokenId = m_Reader.Token.Id;
@@ -61,7 +61,7 @@ namespace App.Editor
                 tokenId = -1;
             }
 
-            return __result;
+            return result;
         }
 
         public void Reset() { m_Reader = null; }
@@ -87,10 +87,10 @@ namespace App.Editor
 
         private ITextSnapshotReader CreateReader(TextPosition position)
         {
-            var __reader = m_Document.CurrentSnapshot.GetReader(position);
+            var reader = m_Document.CurrentSnapshot.GetReader(position);
 
-            __reader.Options.DefaultTokenLoadBufferLength = __reader.Options.InitialTokenLoadBufferLength = PAGE_SIZE;
-            return __reader;
+            reader.Options.DefaultTokenLoadBufferLength = reader.Options.InitialTokenLoadBufferLength = PAGE_SIZE;
+            return reader;
         }
     }
 }
