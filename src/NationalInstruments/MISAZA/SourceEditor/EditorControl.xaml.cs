@@ -277,8 +277,8 @@ namespace NationalInstruments.MISAZA.SourceEditor
 			else
 			{
 				double scrollLinesPerMouseWheelUnit = Math.Max(1, (mouseWheelUnit / Math.Max(1, scrollLines)));
-				scrollDelta = -(int)((delta > 0 ? Math.Max(scrollLinesPerMouseWheelUnit, (double)delta) :
-												  Math.Min(-scrollLinesPerMouseWheelUnit, (double)delta)) / scrollLinesPerMouseWheelUnit);
+				scrollDelta = -(int)((delta > 0 ? Math.Max(scrollLinesPerMouseWheelUnit, delta) :
+												  Math.Min(-scrollLinesPerMouseWheelUnit, delta)) / scrollLinesPerMouseWheelUnit);
 			}
 
 			double cellSizeY = codeEditor.ActiveView.VisibleViewLines[0].Size.Height;
@@ -328,7 +328,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
 		{
 			get
 			{
-				CompletionSessionHost host = ((ICodeDocument)codeEditor.Document).Language.GetService<CompletionSessionHost>();
+				CompletionSessionHost host = codeEditor.Document.Language.GetService<CompletionSessionHost>();
 
 				if (host != null)
 				{
@@ -343,7 +343,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
 		// request a code completion session to be shown
         public void ShowAutoCompletion(ICollection<CompletionData> completionItems, bool canCommitWithoutPopup, bool showFilters)
 		{
-            CompletionSessionHost host = ((ICodeDocument)codeEditor.Document).Language.GetService<CompletionSessionHost>();
+            CompletionSessionHost host = codeEditor.Document.Language.GetService<CompletionSessionHost>();
 
             host.ShowCompletion(codeEditor.ActiveView, canCommitWithoutPopup, completionItems, showFilters, showFilters ? new EventHandler(((EditorControlViewModel)DataContext).CompletionSessionCommited) : null);
 
@@ -354,7 +354,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
 
 		public void CloseCompletionSession()
 		{
-			CompletionSessionHost host = ((ICodeDocument)codeEditor.Document).Language.GetService<CompletionSessionHost>();
+			CompletionSessionHost host = codeEditor.Document.Language.GetService<CompletionSessionHost>();
 
 			if (host.AutoCompletionSession.IsOpen)
 				host.AutoCompletionSession.Close(false);
@@ -367,7 +367,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
 		{
 			if (IsAutoCompletionSessionOpen)
 			{
-				var host = ((ICodeDocument)codeEditor.Document).Language.GetService<CompletionSessionHost>();
+				var host = codeEditor.Document.Language.GetService<CompletionSessionHost>();
 					
 				var currOpenSession = host.AutoCompletionSession.IsOpen ? host.AutoCompletionSession : host.ParamAssistCompletionSession;
 
@@ -452,9 +452,9 @@ namespace NationalInstruments.MISAZA.SourceEditor
 		// return value: whether outlining info could be found in the region of 'line'
 		public bool GetOuliningNodeInfoForLine(int line, out int startLine, out int endLine, out bool isCollapsed)
 		{
-			var lastLine = codeEditor.Document.CurrentSnapshot.Lines[line];
+			var snapshotLine = codeEditor.Document.CurrentSnapshot.Lines[line];
 
-			var outlineNode = BasicExtensions.FindOutliningNodeForLine(codeEditor.Document.OutliningManager, lastLine);
+			var outlineNode = BasicExtensions.FindOutliningNodeForLine(codeEditor.Document.OutliningManager, snapshotLine);
 
 			if (outlineNode != null)
 			{
@@ -494,9 +494,9 @@ namespace NationalInstruments.MISAZA.SourceEditor
 		// for expand/collapse a specific outlining area at 'line' (expand occurs as long as isCollapsed is false)
 		public void SetOutliningNodeStateForLine(int line, bool isCollapsed, bool allDescendends)
 		{
-			var lastLine = codeEditor.Document.CurrentSnapshot.Lines[line];
+			var snapshotLine = codeEditor.Document.CurrentSnapshot.Lines[line];
 
-			var outlineNode = BasicExtensions.FindOutliningNodeForLine(codeEditor.Document.OutliningManager, lastLine);
+			var outlineNode = BasicExtensions.FindOutliningNodeForLine(codeEditor.Document.OutliningManager, snapshotLine);
 
 			BasicExtensions.SetOutliningNodeState(outlineNode, isCollapsed, allDescendends);
 		}
