@@ -61,10 +61,10 @@ namespace NationalInstruments.MISAZA.SourceEditor
             if (!CanHandleCurrentDataFormat(e))
                 return;
 
-            int effectsToDropKind1 = (int)e.Effects;
+            int effects = (int)e.Effects;
             int keyState = (int)e.KeyStates;
-            this._editorControl.EditorEventHandlers.OnDragEnter(e.Data, keyState, out effectsToDropKind1);
-            e.Effects = (DragDropEffects)effectsToDropKind1;
+            this._editorControl.EditorEventHandlers.OnDragEnter(e.Data, keyState, out effects);
+            e.Effects = (DragDropEffects)effects;
             e.Handled = true;
         }
 
@@ -78,10 +78,10 @@ namespace NationalInstruments.MISAZA.SourceEditor
             if (!CanHandleCurrentDataFormat(e))
                 return;
 
-            int effectsToDropKind1 = (int)e.Effects;
+            int effects = (int)e.Effects;
             int keyState = (int)e.KeyStates;
-            this._editorControl.EditorEventHandlers.OnDragOver(keyState, out effectsToDropKind1);
-            e.Effects = (DragDropEffects)effectsToDropKind1;
+            this._editorControl.EditorEventHandlers.OnDragOver(keyState, out effects);
+            e.Effects = (DragDropEffects)effects;
             e.Handled = true;
         }
 
@@ -108,10 +108,10 @@ namespace NationalInstruments.MISAZA.SourceEditor
             if (!CanHandleCurrentDataFormat(e))
                 return;
 
-            int effectsToDropKind1 = (int)e.Effects;
+            int effects = (int)e.Effects;
             int keyState = (int)e.KeyStates;
-            this._editorControl.EditorEventHandlers.OnDrop(e.Data, keyState, out effectsToDropKind1);
-            e.Effects = (DragDropEffects)effectsToDropKind1;
+            this._editorControl.EditorEventHandlers.OnDrop(e.Data, keyState, out effects);
+            e.Effects = (DragDropEffects)effects;
             e.Handled = true;
         }
 
@@ -135,9 +135,9 @@ namespace NationalInstruments.MISAZA.SourceEditor
         public void OnPreviewKeyDown(KeyEventArgs e)
         {
             Key key = e.Key != Key.System ? e.Key : e.SystemKey;
-            int keyKind1 = KeyboardInputTranslator.KeyToVirtualKey(key);
+            int virtualKey = KeyboardInputTranslator.KeyToVirtualKey(key);
             ModifierKeysFlags modifierKeysFlags = KeyboardInputTranslator.ModifierKeysToVirtualKeys(e.KeyboardDevice.Modifiers);
-            this._editorControl.EditorEventHandlers.PreviewKeyDown(keyKind1, modifierKeysFlags.AltKeyPressed, modifierKeysFlags.CtrlKeyPressed, modifierKeysFlags.ShiftKeyPressed, modifierKeysFlags.WindowsKeyPressed, e);
+            this._editorControl.EditorEventHandlers.PreviewKeyDown(virtualKey, modifierKeysFlags.AltKeyPressed, modifierKeysFlags.CtrlKeyPressed, modifierKeysFlags.ShiftKeyPressed, modifierKeysFlags.WindowsKeyPressed, e);
         }
 
         #endregion
