@@ -31,21 +31,21 @@ namespace NationalInstruments.MISAZA.SourceEditor
                 view.Selection.StartOffset = view.GetViewLine(firstPosition).StartOffset;
                 try
                 {
-                    ((ITextView)view).SyntaxEditor.SuspendEditorViewSelectionEvents();
-                    int textExpandedColumnOfFirstNonWhiteSpaceCharacter = BasicExtensions.GetExpandedColumnOfFirstNonWhiteSpaceCharacter(((ActiproSoftware.Text.ITextDocument)((ITextView)view).SyntaxEditor.Document).CurrentSnapshot.Lines[firstPosition.Line]);
-                    string indentText = StringHelper.GetIndentText(((ActiproSoftware.Text.ITextDocument)((ITextView)view).SyntaxEditor.Document).AutoConvertTabsToSpaces, ((ActiproSoftware.Text.ITextDocument)((ITextView)view).SyntaxEditor.Document).TabSize, textExpandedColumnOfFirstNonWhiteSpaceCharacter);
+                    view.SyntaxEditor.SuspendEditorViewSelectionEvents();
+                    int indentColumn = BasicExtensions.GetExpandedColumnOfFirstNonWhiteSpaceCharacter(view.SyntaxEditor.Document.CurrentSnapshot.Lines[firstPosition.Line]);
+                    string indentText = StringHelper.GetIndentText(view.SyntaxEditor.Document.AutoConvertTabsToSpaces, view.SyntaxEditor.Document.TabSize, indentColumn);
                     view.Selection.SelectRange(textRange);
-                    ((ActiproSoftware.Text.ITextDocument)((ITextView)view).SyntaxEditor.Document).InsertText(TextChangeTypes.OpenLine, view.GetViewLine(firstPosition).StartOffset, indentText + Environment.NewLine, new EditorViewTextChangeOptions(view)
+                    view.SyntaxEditor.Document.InsertText(TextChangeTypes.OpenLine, view.GetViewLine(firstPosition).StartOffset, indentText + Environment.NewLine, new EditorViewTextChangeOptions(view)
                     {
                         CheckReadOnly = true,
                         VirtualCharacterFill = false
                     });
                     view.Selection.StartOffset = view.GetViewLine(firstPosition).EndOffset;
-                    ((ActiproSoftware.Text.ITextDocument)((ITextView)view).SyntaxEditor.Document).UndoHistory.ApplySelectionPositionRange(view.Selection.PositionRange);
+                    view.SyntaxEditor.Document.UndoHistory.ApplySelectionPositionRange(view.Selection.PositionRange);
                 }
                 finally
                 {
-                    ((ITextView)view).SyntaxEditor.ResumeEditorViewSelectionEvents();
+                    view.SyntaxEditor.ResumeEditorViewSelectionEvents();
                 }
             }
         }

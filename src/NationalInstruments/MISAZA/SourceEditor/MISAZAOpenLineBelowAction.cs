@@ -27,10 +27,10 @@ namespace NationalInstruments.MISAZA.SourceEditor
             }
             else
             {
-                int textExpandedColumnOfFirstNonWhiteSpaceCharacter = BasicExtensions.GetExpandedColumnOfFirstNonWhiteSpaceCharacter(((ActiproSoftware.Text.ITextDocument)((ITextView)view).SyntaxEditor.Document).CurrentSnapshot.Lines[lastPosition.Line]);
-                string indentText = StringHelper.GetIndentText(((ActiproSoftware.Text.ITextDocument)((ITextView)view).SyntaxEditor.Document).AutoConvertTabsToSpaces, ((ActiproSoftware.Text.ITextDocument)((ITextView)view).SyntaxEditor.Document).TabSize, textExpandedColumnOfFirstNonWhiteSpaceCharacter);
+                int indentColumn = BasicExtensions.GetExpandedColumnOfFirstNonWhiteSpaceCharacter(view.SyntaxEditor.Document.CurrentSnapshot.Lines[lastPosition.Line]);
+                string indentText = StringHelper.GetIndentText(view.SyntaxEditor.Document.AutoConvertTabsToSpaces, view.SyntaxEditor.Document.TabSize, indentColumn);
                 IEditorViewLine viewLine = view.GetViewLine(lastPosition);
-                ((ActiproSoftware.Text.ITextDocument)((ITextView)view).SyntaxEditor.Document).InsertText(TextChangeTypes.OpenLine, viewLine.EndOffset, Environment.NewLine + indentText, new EditorViewTextChangeOptions(view)
+                view.SyntaxEditor.Document.InsertText(TextChangeTypes.OpenLine, viewLine.EndOffset, Environment.NewLine + indentText, new EditorViewTextChangeOptions(view)
                 {
                     CheckReadOnly = true,
                     VirtualCharacterFill = false
