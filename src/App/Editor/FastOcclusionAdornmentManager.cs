@@ -81,24 +81,24 @@ namespace App.Editor
 
         private void Update(TagSnapshotRange<T> classification, IEnumerable<Point> pointList)
         {
-            var __bound = SelectionGeometry.BoundingRect(pointList);
-            var __shape = new Polygon()
+            var bounds = SelectionGeometry.BoundingRect(pointList);
+            var shape = new Polygon()
             {
                 Fill    = GetFillBrush(classification.Tag),
                 Stroke  = GetStrokeBrush(classification.Tag),
                 StrokeThickness = 1,
                 Stretch = Stretch.Fill,
-                Width  = __bound.Width,
-                Height = __bound.Height,
+                Width  = bounds.Width,
+                Height = bounds.Height,
                 Cursor = Cursors.IBeam
             };
 
             foreach (var item in pointList)
-                __shape.Points.Add(item);
+                shape.Points.Add(item);
 
-            __shape.Fill.Freeze();
+            shape.Fill.Freeze();
 
-            m_adornment = AdornmentLayer.AddAdornment(__shape, new Point(__bound.X, __bound.Y), null, classification.SnapshotRange,
+            m_adornment = AdornmentLayer.AddAdornment(shape, new Point(bounds.X, bounds.Y), null, classification.SnapshotRange,
                 TextRangeTrackingModes.ExpandBothEdges, null);
         }
 
@@ -111,14 +111,14 @@ namespace App.Editor
         private void UpdateTags()
         {
             Remove();
-            var __classifications = m_tagAggregator.GetTags(new TextSnapshotRange[] { View.CurrentSnapshot.SnapshotRange });
-            if (__classifications != null)
+            var classifications = m_tagAggregator.GetTags(new TextSnapshotRange[] { View.CurrentSnapshot.SnapshotRange });
+            if (classifications != null)
             {
-                var classification = __classifications.FirstOrDefault();
+                var classification = classifications.FirstOrDefault();
                 if (classification != null)
                 {
-                    var __pointList = SelectionGeometry.GetSelectionOutline(View, classification.SnapshotRange, false).Select(point => TransformToTextArea(point));
-                    Update(classification, __pointList);
+                    var pointList = SelectionGeometry.GetSelectionOutline(View, classification.SnapshotRange, false).Select(point => TransformToTextArea(point));
+                    Update(classification, pointList);
                 }
             }
         }
@@ -140,12 +140,12 @@ namespace App.Editor
         {
             if (m_adornment != null)
             {
-                var __visibleRange      = m_adornment.SnapshotRange.Value;
+                var adornmentRange      = m_adornment.SnapshotRange.Value;
                 ITextViewLine textViewLine;
 
-                if (!e.AddedOrUpdatedViewLines.Any(x => x.TextRange.IntersectsWith((TextRange)__visibleRange)))
+                if (!e.AddedOrUpdatedViewLines.Any(x => x.TextRange.IntersectsWith((TextRange)adornmentRange)))
                 {
-                    textViewLine = e.TranslatedViewLines.FirstOrDefault(x => x.TextRange.IntersectsWith((TextRange)__visibleRange));
+                    textViewLine = e.TranslatedViewLines.FirstOrDefault(x => x.TextRange.IntersectsWith((TextRange)adornmentRange));
                     if (textViewLine == null)
                     {
                         return;
