@@ -11,14 +11,12 @@ namespace App.Editor.Extensions
     {
         private static TextFlow GetTextFlow(this CaretDirection direction)
         {
-            TextFlow flow;
             switch (direction)
             {
                 case CaretDirection.West:
                     return TextFlow.North;
                 default:
-                    flow = TextFlow.Center;
-                    break;
+                    return TextFlow.Center;
                 case CaretDirection.Center:
                     return TextFlow.West;
                 case CaretDirection.East:
@@ -28,8 +26,6 @@ namespace App.Editor.Extensions
                 case CaretDirection.North:
                     return TextFlow.Center;
             }
-
-            return flow;
         }
 
         public static Rect BoundingRect(this IEnumerable<Point> points)
@@ -56,41 +52,41 @@ namespace App.Editor.Extensions
                 range = new TextSnapshotRange(range.Snapshot, range.StartOffset, range.EndOffset - 1);
             if (range.StartLine.IsLineEnd(range.StartOffset) && range.StartLine.Index != range.EndLine.Index)
                 range = new TextSnapshotRange(range.Snapshot, range.StartOffset + 1, range.EndOffset);
-            var list = new List<Rect>();
+            var rects = new List<Rect>();
             if (range.Snapshot.Length != view.CurrentSnapshot.Length) return new List<Point>();
             if (range.Snapshot == view.CurrentSnapshot)
-                CollectSelectionRects(view, range, wholeLines, list);
-            if (!list.Any())
+                CollectSelectionRects(view, range, wholeLines, rects);
+            if (!rects.Any())
             {
                 var characterBounds = view.GetCharacterBounds(range.StartOffset);
-                list.Add(new Rect(characterBounds.Left, characterBounds.Top, 0.0,
+                rects.Add(new Rect(characterBounds.Left, characterBounds.Top, 0.0,
                     characterBounds.Height));
                 if (range.StartLine != range.EndLine)
                 {
-                    var characterBounds2 = view.GetCharacterBounds(range.EndOffset);
-                    list.Add(new Rect(characterBounds2.Left, characterBounds.Bottom, 0.0,
-                        characterBounds2.Bottom - characterBounds.Bottom));
+                    var endCharacterBounds = view.GetCharacterBounds(range.EndOffset);
+                    rects.Add(new Rect(endCharacterBounds.Left, characterBounds.Bottom, 0.0,
+                        endCharacterBounds.Bottom - characterBounds.Bottom));
                 }
             }
 
-            var list2 = new List<Point>();
-            foreach (var item in list)
+            var outline = new List<Point>();
+            foreach (var item in rects)
             {
-                list2.Add(view.TransformFromTextArea(item.TopRight));
-                list2.Add(view.TransformFromTextArea(item.BottomRight));
+                outline.Add(view.TransformFromTextArea(item.TopRight));
+                outline.Add(view.TransformFromTextArea(item.BottomRight));
             }
 
-            using (var enumerator2 = Enumerable.Reverse(list).GetEnumerator())
+            using (var enumerator = Enumerable.Reverse(rects).GetEnumerator())
             {
-                while (enumerator2.MoveNext())
+                while (enumerator.MoveNext())
                 {
-                    var current2 = enumerator2.Current;
-                    list2.Add(view.TransformFromTextArea(current2.BottomLeft));
-                    list2.Add(view.TransformFromTextArea(current2.TopLeft));
+                    var rect = enumerator.Current;
+                    outline.Add(view.TransformFromTextArea(rect.BottomLeft));
+                    outline.Add(view.TransformFromTextArea(rect.TopLeft));
                 }
             }
 
-            return list2;
+            return outline;
         }
 
         public static void CollectSelectionRects(IEditorView view, TextSnapshotRange range, bool wholeLines, ICollection<Rect> rects)
@@ -124,25 +120,25 @@ namespace App.Editor.Extensions
                 var characterBounds = view.GetCharacterBounds(start);
                 var left = characterBounds.Left;
                 TextFlow flow = GetTextFlow(direction);
-                var position = new Point(left, ClampCoordinate(characterBounds.Top, textAreaViewportBounds, ref direction, flow));
+                var startPosition = new Point(left, ClampCoordinate(characterBounds.Top, textAreaViewportBounds, ref direction, flow));
                 characterBounds = view.GetCharacterBounds(end - 1);
                 var right = characterBounds.Right;
                 flow = GetTextFlow(direction);
-                var position2 = new Point(right, ClampCoordinate(characterBounds.Bottom, textAreaViewportBounds, ref direction, flow));
+                var endPosition = new Point(right, ClampCoordinate(characterBounds.Bottom, textAreaViewportBounds, ref direction, flow));
                 if (skipped)
                 {
                     skipped = false;
                     if (previousLeft >= 0.0 && previousRight >= 0.0)
                     {
                         var connectorX = left < previousRight ? right <= previousLeft ? previousLeft : Math.Min(right, previousRight) : previousRight;
-                        rects.Add(new Rect(connectorX, previousBottom, 0.0, position.Y - previousBottom));
+                        rects.Add(new Rect(connectorX, previousBottom, 0.0, startPosition.Y - previousBottom));
                     }
                 }
 
-                rects.Add(new Rect(position, position2));
+                rects.Add(new Rect(startPosition, endPosition));
                 previousLeft = left;
                 previousRight = right;
-                previousBottom = position2.Y;
+                previousBottom = endPosition.Y;
             }
         }
 
