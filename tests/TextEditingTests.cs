@@ -15,9 +15,9 @@ namespace NationalInstruments.MISAZA.SourceEditor.Tests
             EditorDocument document = TestDocuments.Create("base");
             document.InsertText(TextChangeTypes.Custom, 0, "0");
             var editor = new DocumentTextEditor(document, firstTextChangeIsMergeable);
-            editor.AppendText2("!");
-            editor.InsertText2(0, ">");
-            editor.ReplaceText2(new TextRange(1, 2), "B");
+            editor.AppendText("!");
+            editor.InsertText(0, ">");
+            editor.ReplaceText(new TextRange(1, 2), "B");
             Assert.Equal(">Bbase!", document.CurrentSnapshot.Text);
             changeCount = editor.ChangeCount;
             Assert.True(document.UndoHistory.Undo());

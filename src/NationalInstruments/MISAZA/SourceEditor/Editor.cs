@@ -496,7 +496,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
             }
             else
             {
-                m_mergeableTextChangeModeManager.AppendText2(text);
+                m_mergeableTextChangeModeManager.AppendText(text);
             }
 
             // Verify the change has been applied to the document
@@ -543,7 +543,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
                 m_document.ReplaceText(TextChangeTypes.Custom, textRange, insertText);
             }
             else {
-                m_mergeableTextChangeModeManager.ReplaceText2(textRange, insertText);
+                m_mergeableTextChangeModeManager.ReplaceText(textRange, insertText);
             }
 
             // Verify the change has been applied to the document
@@ -570,7 +570,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
                 m_document.InsertText(TextChangeTypes.Custom, offset, text);
             }
             else {
-                m_mergeableTextChangeModeManager.InsertText2(offset, text);
+                m_mergeableTextChangeModeManager.InsertText(offset, text);
             }
 
             // Verify the change has been applied to the document
@@ -598,7 +598,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
                 m_activeTextChange.DeleteText(textRange);
             else 
                 if (m_mergeableTextChangeModeManager != null) 
-                    m_mergeableTextChangeModeManager.DeleteText2(textRange);
+                    m_mergeableTextChangeModeManager.DeleteText(textRange);
                 else 
                     m_document.DeleteText(TextChangeTypes.Custom, textRange);
         }
