@@ -29,55 +29,54 @@ namespace NationalInstruments.MISAZA.SourceEditor
 
         private void UninstallDocumentTextChangingEventhandler() => this.document.TextChanging -= new System.EventHandler<TextSnapshotChangingEventArgs>(this.DocumentTextChangingEventHandler);
 
-        private void LineLimitsExceededEvent(LineLimitsExceededEventArgs contextMenuCommands)
+        private void LineLimitsExceededEvent(LineLimitsExceededEventArgs args)
         {
             EditorDocumentFiltering.LineLimitsExceededEventHandler limitsExceededEvent = this.lineLimitsExceededEvent;
             if (limitsExceededEvent == null)
                 return;
-            limitsExceededEvent(contextMenuCommands);
+            limitsExceededEvent(args);
         }
 
-        private void AttemptToChangeReadOnlyDocumentEvent(AttemptToChangeReadOnlyDocumentEventArgs contextMenuCommands)
+        private void AttemptToChangeReadOnlyDocumentEvent(AttemptToChangeReadOnlyDocumentEventArgs args)
         {
             EditorDocumentFiltering.AttemptToChangeReadOnlyDocumentEventHandler changeReadOnlyDocumentEvent = this.attemptToChangeReadOnlyDocumentEvent;
             if (changeReadOnlyDocumentEvent == null)
                 return;
-            changeReadOnlyDocumentEvent(contextMenuCommands);
+            changeReadOnlyDocumentEvent(args);
         }
 
         private bool FilterForReadOnly(TextSnapshotChangingEventArgs e)
         {
-            bool flag1 = false;
+            bool cancelled = false;
             if ((bool)this.document.Properties[Preferences.ReadOnlyIgnoreProperty])
             {
-                AttemptToChangeReadOnlyDocumentEventArgs contextMenuCommands = new AttemptToChangeReadOnlyDocumentEventArgs();
-                this.AttemptToChangeReadOnlyDocumentEvent(contextMenuCommands);
-                if (!contextMenuCommands.SupressReadOnlyFlag)
+                AttemptToChangeReadOnlyDocumentEventArgs args = new AttemptToChangeReadOnlyDocumentEventArgs();
+                this.AttemptToChangeReadOnlyDocumentEvent(args);
+                if (!args.SupressReadOnlyFlag)
                 {
                     e.Cancel = true;
-                    bool flag2 = true;
-                    flag1 = flag2;
+                    cancelled = true;
                 }
             }
-            return flag1;
+            return cancelled;
         }
 
         private bool FilterTextChange(TextSnapshotChangingEventArgs e)
         {
-            if (e.NewSnapshot.Lines.Count > 1000000)
+            if (e.NewSnapshot.Lines.Count > MaxNumLines)
             {
                 e.Cancel = true;
                 this.LineLimitsExceededEvent(new LineLimitsExceededEventArgs(true, false));
                 return true;
             }
-            int num1 = 1000000;
-            int num2 = 0;
+            int firstChangedLine = 1000000;
+            int lastChangedLine = 0;
             foreach (ITextChangeOperation change in e.TextChange.Operations)
             {
-                num2 = num2 <= change.StartPosition.Line ? change.InsertionEndPosition.Line : Math.Max(num2 + change.LinesDelta, change.InsertionEndPosition.Line);
-                num1 = Math.Min(num1, change.StartPosition.Line);
+                lastChangedLine = lastChangedLine <= change.StartPosition.Line ? change.InsertionEndPosition.Line : Math.Max(lastChangedLine + change.LinesDelta, change.InsertionEndPosition.Line);
+                firstChangedLine = Math.Min(firstChangedLine, change.StartPosition.Line);
             }
-            for (int index = num1; index <= num2; ++index)
+            for (int index = firstChangedLine; index <= lastChangedLine; ++index)
             {
                 if (e.NewSnapshot.Lines[index].Length > 340 && TextEncodingSupport.GetUtf8Length(e.NewSnapshot.Lines[index].Text) > EditorDocumentFiltering.MaxTextLineLength)
                 {
@@ -93,13 +92,13 @@ namespace NationalInstruments.MISAZA.SourceEditor
           ITextChange textChange,
           IList<ITextChangeOperation> textChangeOperations)
         {
-            int preferenceValue = (int)this.document.Properties[Preferences.FilteringIgnoredCharPreference];
+            int codepage = (int)this.document.Properties[Preferences.FilteringIgnoredCharPreference];
             foreach (ITextChangeOperation change in textChangeOperations)
             {
                 if (!change.IsProgrammaticTextReplacement)
                 {
                     bool changedFound = true;
-                    string text = TextEncodingSupport.MakeStringAnsiCompatible(change.InsertedText, InvalidCharReplacement, preferenceValue, out changedFound);
+                    string text = TextEncodingSupport.MakeStringAnsiCompatible(change.InsertedText, InvalidCharReplacement, codepage, out changedFound);
                     if (changedFound)
                     {
                         if (change.IsTextReplacement || change.HasDeletion && change.HasInsertion)
