@@ -18,27 +18,27 @@ namespace NationalInstruments.MISAZA.SourceEditor
 		{
 			add
 			{
-				LinesDeletedEventHandler linesDeletedEventHandler = m_linesDeletedEventHandler;
-				LinesDeletedEventHandler linesDeletedEventHandler2;
+				LinesDeletedEventHandler current = m_linesDeletedEventHandler;
+				LinesDeletedEventHandler previous;
 				do
 				{
-					linesDeletedEventHandler2 = linesDeletedEventHandler;
-					LinesDeletedEventHandler value2 = (LinesDeletedEventHandler)Delegate.Combine(linesDeletedEventHandler2, value);
-					linesDeletedEventHandler = System.Threading.Interlocked.CompareExchange(ref m_linesDeletedEventHandler, value2, linesDeletedEventHandler2);
+					previous = current;
+					LinesDeletedEventHandler combined = (LinesDeletedEventHandler)Delegate.Combine(previous, value);
+					current = System.Threading.Interlocked.CompareExchange(ref m_linesDeletedEventHandler, combined, previous);
 				}
-				while (linesDeletedEventHandler != linesDeletedEventHandler2);
+				while (current != previous);
 			}
 			remove
 			{
-				LinesDeletedEventHandler linesDeletedEventHandler = m_linesDeletedEventHandler;
-				LinesDeletedEventHandler linesDeletedEventHandler2;
+				LinesDeletedEventHandler current = m_linesDeletedEventHandler;
+				LinesDeletedEventHandler previous;
 				do
 				{
-					linesDeletedEventHandler2 = linesDeletedEventHandler;
-					LinesDeletedEventHandler value2 = (LinesDeletedEventHandler)Delegate.Remove(linesDeletedEventHandler2, value);
-					linesDeletedEventHandler = System.Threading.Interlocked.CompareExchange(ref m_linesDeletedEventHandler, value2, linesDeletedEventHandler2);
+					previous = current;
+					LinesDeletedEventHandler remaining = (LinesDeletedEventHandler)Delegate.Remove(previous, value);
+					current = System.Threading.Interlocked.CompareExchange(ref m_linesDeletedEventHandler, remaining, previous);
 				}
-				while (linesDeletedEventHandler != linesDeletedEventHandler2);
+				while (current != previous);
 			}
 		}
 
@@ -46,27 +46,27 @@ namespace NationalInstruments.MISAZA.SourceEditor
 		{
 			add
 			{
-				LinesShiftedEventHandler linesShiftedEventHandler = m_linesShiftedEventHandler;
-				LinesShiftedEventHandler linesShiftedEventHandler2;
+				LinesShiftedEventHandler current = m_linesShiftedEventHandler;
+				LinesShiftedEventHandler previous;
 				do
 				{
-					linesShiftedEventHandler2 = linesShiftedEventHandler;
-					LinesShiftedEventHandler value2 = (LinesShiftedEventHandler)Delegate.Combine(linesShiftedEventHandler2, value);
-					linesShiftedEventHandler = System.Threading.Interlocked.CompareExchange(ref m_linesShiftedEventHandler, value2, linesShiftedEventHandler2);
+					previous = current;
+					LinesShiftedEventHandler combined = (LinesShiftedEventHandler)Delegate.Combine(previous, value);
+					current = System.Threading.Interlocked.CompareExchange(ref m_linesShiftedEventHandler, combined, previous);
 				}
-				while (linesShiftedEventHandler != linesShiftedEventHandler2);
+				while (current != previous);
 			}
 			remove
 			{
-				LinesShiftedEventHandler linesShiftedEventHandler = m_linesShiftedEventHandler;
-				LinesShiftedEventHandler linesShiftedEventHandler2;
+				LinesShiftedEventHandler current = m_linesShiftedEventHandler;
+				LinesShiftedEventHandler previous;
 				do
 				{
-					linesShiftedEventHandler2 = linesShiftedEventHandler;
-					LinesShiftedEventHandler value2 = (LinesShiftedEventHandler)Delegate.Remove(linesShiftedEventHandler2, value);
-					linesShiftedEventHandler = System.Threading.Interlocked.CompareExchange(ref m_linesShiftedEventHandler, value2, linesShiftedEventHandler2);
+					previous = current;
+					LinesShiftedEventHandler remaining = (LinesShiftedEventHandler)Delegate.Remove(previous, value);
+					current = System.Threading.Interlocked.CompareExchange(ref m_linesShiftedEventHandler, remaining, previous);
 				}
-				while (linesShiftedEventHandler != linesShiftedEventHandler2);
+				while (current != previous);
 			}
 		}
 
@@ -99,10 +99,10 @@ namespace NationalInstruments.MISAZA.SourceEditor
 				if (operation.LinesDeleted > 0)
 				{
 					TextPosition deletionEndPosition = operation.DeletionEndPosition;
-					int num = ((startPosition.Character == 0 && !operation.DeletedText.StartsWith("\r")) ? startPosition.Line : (startPosition.Line + 1));
-					int endLine = num + (operation.LinesDeleted - 1);
-					bool isLine = operation.DeletedText == "\r";
-					RaiseLinesDeleted(new LinesDeletedEventArgs(num, endLine, isLine, e));
+					int startLine = ((startPosition.Character == 0 && !operation.DeletedText.StartsWith("\r")) ? startPosition.Line : (startPosition.Line + 1));
+					int endLine = startLine + (operation.LinesDeleted - 1);
+					bool startAndEndLineAreFullyMerged = operation.DeletedText == "\r";
+					RaiseLinesDeleted(new LinesDeletedEventArgs(startLine, endLine, startAndEndLineAreFullyMerged, e));
 					RaiseLinesShifted(new LinesShiftedEventArgs(deletionEndPosition.Line, -operation.LinesDeleted, e));
 				}
 				if (operation.LinesInserted > 0)
