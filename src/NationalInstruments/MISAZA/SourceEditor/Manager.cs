@@ -116,7 +116,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
         {
             foreach (Editor editor in this.editors)
             {
-                if (((CodeDocument)editor.Document).Language.Equals(language) && editor.View != null && editor.View.IsVisible)
+                if (editor.Document.Language.Equals(language) && editor.View != null && editor.View.IsVisible)
                     editor.View.SyntaxEditor.InvalidateViews();
             }
         }
