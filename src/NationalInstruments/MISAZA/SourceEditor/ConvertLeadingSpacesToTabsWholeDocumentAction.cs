@@ -15,56 +15,56 @@ namespace NationalInstruments.MISAZA.SourceEditor
             ITextBufferReader reader = snapshot.GetReader(0).BufferReader;
             TextRange textRange = snapshot.TextRange;
             reader.Offset = textRange.StartOffset;
-            bool flag = false;
-            int num = 0;
-            int num2 = 0;
+            bool pastLeadingWhitespace = false;
+            int spaceCount = 0;
+            int columnInTab = 0;
             while (reader.Offset < textRange.EndOffset)
             {
                 char c = reader.Read();
                 if (c != '\n')
                 {
-                    if (c == ' ' && !flag)
+                    if (c == ' ' && !pastLeadingWhitespace)
                     {
-                        num++;
+                        spaceCount++;
                     }
                     else
                     {
-                        if (num > 0)
+                        if (spaceCount > 0)
                         {
                             if (c == '\t')
                             {
-                                textChange.DeleteText(reader.Offset - num - 1, num);
+                                textChange.DeleteText(reader.Offset - spaceCount - 1, spaceCount);
                             }
-                            num = 0;
+                            spaceCount = 0;
                         }
                         if (c == '\t')
                         {
-                            num2 = tabSize - 1;
+                            columnInTab = tabSize - 1;
                         }
                         else
                         {
-                            flag = true;
+                            pastLeadingWhitespace = true;
                         }
                     }
-                    if (++num2 != tabSize)
+                    if (++columnInTab != tabSize)
                     {
                         continue;
                     }
-                    if (num > 0)
+                    if (spaceCount > 0)
                     {
-                        if (num == num2)
+                        if (spaceCount == columnInTab)
                         {
-                            textChange.ReplaceText(reader.Offset - num, num, "\t");
+                            textChange.ReplaceText(reader.Offset - spaceCount, spaceCount, "\t");
                         }
                     }
-                    num = 0;
+                    spaceCount = 0;
                 }
                 else
                 {
-                    flag = false;
-                    num = 0;
+                    pastLeadingWhitespace = false;
+                    spaceCount = 0;
                 }
-                num2 = 0;
+                columnInTab = 0;
             }
         }
 
@@ -82,7 +82,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
             {
                 throw new ArgumentNullException("view");
             }
-            return !((ActiproSoftware.Text.ITextDocument)((ITextView)view).SyntaxEditor.Document).IsReadOnly;
+            return !view.SyntaxEditor.Document.IsReadOnly;
         }
 
         public override void Execute(IEditorView view)
@@ -93,21 +93,21 @@ namespace NationalInstruments.MISAZA.SourceEditor
             }
             try
             {
-                ((ITextView)view).SyntaxEditor.SuspendEditorViewSelectionEvents();
-                TextPositionRange textPositionRange = TextUtilities.ToVisualRange(view.Selection.PositionRange, ((ITextView)view).CurrentSnapshot, ((ActiproSoftware.Text.ITextDocument)((ITextView)view).SyntaxEditor.Document).TabSize);
-                if (ConvertLeadingSpacesToTabsWholeDocumentAction.ApplyLeadingSpacesToTabs(((ITextView)view).CurrentSnapshot, new EditorViewTextChangeOptions(view)
+                view.SyntaxEditor.SuspendEditorViewSelectionEvents();
+                TextPositionRange visualRange = TextUtilities.ToVisualRange(view.Selection.PositionRange, view.CurrentSnapshot, view.SyntaxEditor.Document.TabSize);
+                if (ConvertLeadingSpacesToTabsWholeDocumentAction.ApplyLeadingSpacesToTabs(view.CurrentSnapshot, new EditorViewTextChangeOptions(view)
                 {
                     CheckReadOnly = true
-                }, ((ActiproSoftware.Text.ITextDocument)((ITextView)view).SyntaxEditor.Document).TabSize))
+                }, view.SyntaxEditor.Document.TabSize))
                 {
-                    TextPositionRange positionRange = TextUtilities.ToCharacterRange(textPositionRange, ((ITextView)view).CurrentSnapshot, ((ActiproSoftware.Text.ITextDocument)((ITextView)view).SyntaxEditor.Document).TabSize);
+                    TextPositionRange positionRange = TextUtilities.ToCharacterRange(visualRange, view.CurrentSnapshot, view.SyntaxEditor.Document.TabSize);
                     view.Selection.SelectRange(positionRange);
-                    ((ActiproSoftware.Text.ITextDocument)((ITextView)view).SyntaxEditor.Document).UndoHistory.ApplySelectionPositionRange(view.Selection.PositionRange);
+                    view.SyntaxEditor.Document.UndoHistory.ApplySelectionPositionRange(view.Selection.PositionRange);
                 }
             }
             finally
             {
-                ((ITextView)view).SyntaxEditor.ResumeEditorViewSelectionEvents();
+                view.SyntaxEditor.ResumeEditorViewSelectionEvents();
             }
         }
     }

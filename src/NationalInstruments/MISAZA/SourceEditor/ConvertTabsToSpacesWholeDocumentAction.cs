@@ -83,11 +83,11 @@ namespace NationalInstruments.MISAZA.SourceEditor
 			try
 			{
 				view.SyntaxEditor.SuspendEditorViewSelectionEvents();
-                TextPositionRange tpr = TextUtilities.ToVisualRange(view.Selection.PositionRange, view.CurrentSnapshot, view.SyntaxEditor.Document.TabSize);
+                TextPositionRange visualRange = TextUtilities.ToVisualRange(view.Selection.PositionRange, view.CurrentSnapshot, view.SyntaxEditor.Document.TabSize);
 
                 if (ApplyTabConversion(view.CurrentSnapshot, new EditorViewTextChangeOptions(view) { CheckReadOnly = true }, view.SyntaxEditor.Document.TabSize))
                 {
-                    view.Selection.SelectRange(tpr);
+                    view.Selection.SelectRange(visualRange);
                     view.SyntaxEditor.Document.UndoHistory.ApplySelectionPositionRange(view.Selection.PositionRange);
                 }
 			}
