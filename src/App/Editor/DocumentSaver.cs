@@ -17,17 +17,17 @@ namespace App.Editor
                 int capacity = document.CurrentSnapshot.Length + lineCount * 4;
                 LineOffsetList insertionLines = plan.LineMarks;
                 StringBuilder stringBuilder = new StringBuilder(capacity);
-                int num = 0;
-                int count = insertionLines.Count;
-                foreach (ITextSnapshotLine current in document.CurrentSnapshot.Lines)
+                int markIndex = 0;
+                int markCount = insertionLines.Count;
+                foreach (ITextSnapshotLine line in document.CurrentSnapshot.Lines)
                 {
-                    if (num < count && insertionLines[num] == current.Index)
+                    if (markIndex < markCount && insertionLines[markIndex] == line.Index)
                     {
                         stringBuilder.Append(string.Empty);
-                        num++;
+                        markIndex++;
                     }
-                    stringBuilder.Append(current.Text);
-                    if (current.Index != lineCount - 1)
+                    stringBuilder.Append(line.Text);
+                    if (line.Index != lineCount - 1)
                     {
                         stringBuilder.Append(lineTerminator);
                     }

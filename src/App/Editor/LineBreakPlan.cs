@@ -21,7 +21,7 @@ namespace App.Editor
                 return columnLineMarkData;
             }
         }
-        DimmedTextTagger underlineTagger
+        DimmedTextTagger dimmedTextTagger
         {
             get
             {
@@ -38,10 +38,10 @@ namespace App.Editor
             RegisterLinesChangedNotifierCallbacks();
 		}
 
-        public void MarkLines(int line, int charSpan)
+        public void MarkLines(int line, int numLines)
         {
             for (int currentLine = line;
-                 currentLine < line + charSpan;
+                 currentLine < line + numLines;
                  ++currentLine)
             {
                 if (!IsMarked(currentLine))
@@ -51,9 +51,9 @@ namespace App.Editor
             ForceRegenOfClassifications();
         }
 
-        public void UnmarkLines(int line, int charSpan)
+        public void UnmarkLines(int line, int numLines)
         {
-            columnLineMarkData.RemoveLineRange(line, line +  charSpan - 1);
+            columnLineMarkData.RemoveLineRange(line, line +  numLines - 1);
             ForceRegenOfClassifications();
         }
 
@@ -80,7 +80,7 @@ namespace App.Editor
 
         void ForceRegenOfClassifications()
         {
-            underlineTagger.RefreshTags();
+            dimmedTextTagger.RefreshTags();
         }
 
         bool IsCustomTextChangeFromFormatter(TextSnapshotChangedEventArgs args)

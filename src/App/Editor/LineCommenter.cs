@@ -18,22 +18,22 @@ namespace App.Editor
 
         private int GetMinimumIndentColumn(ITextSnapshot snapshot, int firstLine, int lastLine)
         {
-            int num = int.MaxValue;
-            int num2 = 0;
+            int minColumn = int.MaxValue;
+            int nonEmptyLineCount = 0;
             for (int i = firstLine; i <= lastLine; i++)
             {
-                ITextSnapshotLine textSnapshotLine = snapshot.Lines[i];
-                if (textSnapshotLine.Length != 0)
+                ITextSnapshotLine line = snapshot.Lines[i];
+                if (line.Length != 0)
                 {
-                    num2++;
-                    int expandedColumnOfFirstNonWhiteSpaceCharacter = textSnapshotLine
+                    nonEmptyLineCount++;
+                    int expandedColumnOfFirstNonWhiteSpaceCharacter = line
                         .GetExpandedColumnOfFirstNonWhiteSpaceCharacter();
-                    if (expandedColumnOfFirstNonWhiteSpaceCharacter < num)
-                        num = expandedColumnOfFirstNonWhiteSpaceCharacter;
+                    if (expandedColumnOfFirstNonWhiteSpaceCharacter < minColumn)
+                        minColumn = expandedColumnOfFirstNonWhiteSpaceCharacter;
                 }
             }
 
-            return num2 <= 0 ? 0 : num;
+            return nonEmptyLineCount <= 0 ? 0 : minColumn;
         }
 
         private void PrepareTextChange(TextSnapshotRange range, ITextChangeOptions options, ITextChangeType changeType, out ITextChange textChange,
@@ -61,23 +61,23 @@ namespace App.Editor
             TextPosition endPosition;
             PrepareTextChange(snapshotRange, options, TextChangeTypes.CommentLines, out textChange,
                 out startPosition, out endPosition);
-            int num = GetMinimumIndentColumn(snapshotRange.Snapshot,
+            int indentColumn = GetMinimumIndentColumn(snapshotRange.Snapshot,
                 startPosition.Line,
                 endPosition.Line);
             int tabSize = snapshotRange.Snapshot.Document.TabSize;
 
             for (int i = startPosition.Line; i <= endPosition.Line; i++)
             {
-                ITextSnapshotLine textSnapshotLine = snapshotRange.Snapshot.Lines[i];
-                if (textSnapshotLine.Length == 0)
+                ITextSnapshotLine line = snapshotRange.Snapshot.Lines[i];
+                if (line.Length == 0)
                 {
                     continue;
                 }
 
-                int charIndex = TextUtilities.GetCharIndexAtColumn(textSnapshotLine.Text, num, tabSize);
+                int charIndex = TextUtilities.GetCharIndexAtColumn(line.Text, indentColumn, tabSize);
                 TextPosition position = new TextPosition(i, charIndex);
 
-                textChange.InsertText(textSnapshotLine.Snapshot.PositionToOffset(position), commentPrefix);
+                textChange.InsertText(line.Snapshot.PositionToOffset(position), commentPrefix);
             }
 
             textChange.Apply();
@@ -93,9 +93,9 @@ namespace App.Editor
             ITextSnapshotReader reader = textChange.Snapshot.GetReader(snapshotRange.StartOffset);
             for (int i = startPosition.Line; i <= endPosition.Line; ++i)
             {
-                ITextSnapshotLine textSnapshotLine = snapshotRange.Snapshot.Lines[i];
-                int firstNonWhitespaceCharacterOffset = textSnapshotLine.FirstNonWhitespaceCharacterOffset;
-                if (firstNonWhitespaceCharacterOffset >= textSnapshotLine.EndOffset)
+                ITextSnapshotLine line = snapshotRange.Snapshot.Lines[i];
+                int firstNonWhitespaceCharacterOffset = line.FirstNonWhitespaceCharacterOffset;
+                if (firstNonWhitespaceCharacterOffset >= line.EndOffset)
                 {
                     continue;
                 }
