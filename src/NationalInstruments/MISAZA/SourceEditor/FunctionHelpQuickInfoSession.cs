@@ -106,8 +106,8 @@ namespace NationalInstruments.MISAZA.SourceEditor
 						{
 							keyCode = 40;
 						}
-						WindowMessage.Create(256u, new IntPtr((long)((ulong)keyCode)), 1, 0, 0, 0, 0, 0).Send(handle);
-						WindowMessage.Create(257u, new IntPtr((long)((ulong)keyCode)), 1, 0, 0, 0, 1, 1).Send(handle);
+						WindowMessage.Create(256u, new IntPtr((long)keyCode), 1, 0, 0, 0, 0, 0).Send(handle);
+						WindowMessage.Create(257u, new IntPtr((long)keyCode), 1, 0, 0, 0, 1, 1).Send(handle);
 					}
 					args.Handled = true;
 					break;
@@ -281,7 +281,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
 		{
 			get
 			{
-				return 150.0;
+				return DefaultMaxHeight;
 			}
 		}
 
@@ -289,7 +289,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
 		{
 			get
 			{
-				return 350.0;
+				return DefaultMinWidth;
 			}
 		}
 
@@ -297,7 +297,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
 		{
 			get
 			{
-				return 50.0;
+				return DefaultMinHeight;
 			}
 		}
 
@@ -417,7 +417,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
 		{
 			WebBrowser webBrowser = Content as WebBrowser;
 			Point point = webBrowser.PointToScreen(new Point(0, 0));
-			if (point.X > (double)x || point.Y > (double)y || point.X + webBrowser.ActualWidth < (double)x || point.Y + webBrowser.ActualHeight < (double)y)
+			if (point.X > x || point.Y > y || point.X + webBrowser.ActualWidth < x || point.Y + webBrowser.ActualHeight < y)
 			{
 				Close(false);
 				return;
@@ -495,17 +495,16 @@ namespace NationalInstruments.MISAZA.SourceEditor
 
 		private void ScrollTextBox(TextBox textBox, bool down)
 		{
-			int num;
+			int offset;
 			if (down)
 			{
-				num = 6;
+				offset = 6;
 			}
 			else
 			{
-				num = -6;
+				offset = -6;
 			}
-			int num2 = num;
-			textBox.ScrollToVerticalOffset(textBox.VerticalOffset + (double)num2);
+			textBox.ScrollToVerticalOffset(textBox.VerticalOffset + offset);
 		}
 
 		private IntPtr GetBrowserWindowHandle()
@@ -518,28 +517,28 @@ namespace NationalInstruments.MISAZA.SourceEditor
 			Rect rect = Rect.Empty;
 			if (IsOpen)
 			{
-				TextSnapshotRange textSnapshotRange = SnapshotRange.TranslateTo(View.CurrentSnapshot, TextRangeTrackingModes.ExpandLastEdge);
-				IEditorViewLine viewLine = View.GetViewLine(textSnapshotRange.StartOffset);
-				int num = Math.Max(textSnapshotRange.StartOffset, textSnapshotRange.EndOffset - 1);
-				IEditorViewLine viewLine2 = View.GetViewLine(num);
-				if (viewLine.Visibility != TextViewLineVisibility.Hidden)
+				TextSnapshotRange range = SnapshotRange.TranslateTo(View.CurrentSnapshot, TextRangeTrackingModes.ExpandLastEdge);
+				IEditorViewLine firstViewLine = View.GetViewLine(range.StartOffset);
+				int lastOffset = Math.Max(range.StartOffset, range.EndOffset - 1);
+				IEditorViewLine lastViewLine = View.GetViewLine(lastOffset);
+				if (firstViewLine.Visibility != TextViewLineVisibility.Hidden)
 				{
-					if (viewLine2.Visibility != TextViewLineVisibility.Hidden)
+					if (lastViewLine.Visibility != TextViewLineVisibility.Hidden)
 					{
-						Rect rect2 = View.TransformFromTextArea(viewLine.GetCharacterBounds(textSnapshotRange.StartOffset).Rect);
-						Rect rect3 = View.TransformFromTextArea(viewLine2.GetCharacterBounds(num).Rect);
-						rect = new Rect(rect2.Left, rect2.Top, 0.0, rect3.Bottom - rect2.Top);
+						Rect firstBounds = View.TransformFromTextArea(firstViewLine.GetCharacterBounds(range.StartOffset).Rect);
+						Rect lastBounds = View.TransformFromTextArea(lastViewLine.GetCharacterBounds(lastOffset).Rect);
+						rect = new Rect(firstBounds.Left, firstBounds.Top, 0.0, lastBounds.Bottom - firstBounds.Top);
 					}
 					else
 					{
-						rect = View.TransformFromTextArea(viewLine.GetCharacterBounds(textSnapshotRange.StartOffset).Rect);
+						rect = View.TransformFromTextArea(firstViewLine.GetCharacterBounds(range.StartOffset).Rect);
 					}
 				}
 				else
 				{
-					if (viewLine2.Visibility != TextViewLineVisibility.Hidden)
+					if (lastViewLine.Visibility != TextViewLineVisibility.Hidden)
 					{
-						rect = View.TransformFromTextArea(viewLine2.GetCharacterBounds(num).Rect);
+						rect = View.TransformFromTextArea(lastViewLine.GetCharacterBounds(lastOffset).Rect);
 					}
 				}
 				if (rect != Rect.Empty)
