@@ -214,16 +214,16 @@ namespace NationalInstruments.MISAZA.SourceEditor
 		{
 			if (m_activeEditor != null)
 			{
-				double num = m_activeEditor.VisualElement.ActualHeight - (top + height + 3.0);
-				double num2 = top - 3.0;
-				if (!(num <= m_activeSession.MinHeight) || !(num < num2))
+				double spaceBelow = m_activeEditor.VisualElement.ActualHeight - (top + height + 3.0);
+				double spaceAbove = top - 3.0;
+				if (!(spaceBelow <= m_activeSession.MinHeight) || !(spaceBelow < spaceAbove))
 				{
-					m_activeSession.Height = num;
+					m_activeSession.Height = spaceBelow;
 					m_activeSession.Placement = PlacementMode.Bottom;
 				}
 				else
 				{
-					m_activeSession.Height = num2;
+					m_activeSession.Height = spaceAbove;
 					m_activeSession.Placement = PlacementMode.Top;
 				}
 			}
