@@ -10,7 +10,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
     /// </summary>
     public class FunctionPrototypeSession : ParameterInfoSession
     {
-        private FunctionHelpProvider prototypeProvider = null;
+        private FunctionHelpProvider helpProvider = null;
         private Boolean hideAllowed = true;
 
         /// <summary>
@@ -21,7 +21,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
             : base()
         {
             // The provider is used on every focus check, so it must not be null.
-            this.prototypeProvider = provider;
+            this.helpProvider = provider;
         }
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
             {
                 // The session closes on lost focus only when hiding is allowed and the help panel
                 // does not hold focus, so moving into the help panel keeps the tip open.
-                return (hideAllowed && !prototypeProvider.HasFocus);
+                return (hideAllowed && !helpProvider.HasFocus);
             }
         }
 
