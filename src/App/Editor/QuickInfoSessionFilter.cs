@@ -9,7 +9,7 @@ namespace App.Editor
     {
         protected override bool RequestSession(IEditorView view, object context)
         {
-            DataTooltipQuickInfoSession dataTooltipQuickInfoSession = view.SyntaxEditor.IntelliPrompt.Sessions[IntelliPromptSessionTypes.QuickInfo] as IQuickInfoSession as DataTooltipQuickInfoSession;
+            DataTooltipQuickInfoSession dataTooltipQuickInfoSession = view.SyntaxEditor.IntelliPrompt.Sessions[IntelliPromptSessionTypes.QuickInfo] as DataTooltipQuickInfoSession;
             return dataTooltipQuickInfoSession == null && base.RequestSession(view, context);
         }
     }

@@ -72,7 +72,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
                     }
                     else
                     {
-                        provider = new DirectImageSourceProvider((ImageSource)Manager.Instance.ResourceManager.GetImageResource("CV" + item.ToString()));
+                        provider = new DirectImageSourceProvider(Manager.Instance.ResourceManager.GetImageResource("CV" + item.ToString()));
                     }
 
                     s_imageSourceProviders[item] = provider;
