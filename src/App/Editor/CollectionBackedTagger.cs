@@ -12,9 +12,9 @@ namespace App.Editor
 {
 	internal abstract class CollectionBackedTagger<T> : TaggerBase<T> where T : class, ITag
 	{
-		public CollectionBackedTagger(ObservableTagCollection<T> A_0, string A_1, IEnumerable<Ordering> A_2, ICodeDocument A_3, bool A_4) : base(A_1, A_2, A_3, A_4)
+		public CollectionBackedTagger(ObservableTagCollection<T> tags, string key, IEnumerable<Ordering> orderings, ICodeDocument document, bool isForLanguage) : base(key, orderings, document, isForLanguage)
 		{
-			this.tags = A_0;
+			this.tags = tags;
 			this.SubscribeToCollection();
 		}
 
@@ -28,23 +28,20 @@ namespace App.Editor
 			List<TagVersionRange<T>> orphanedTags = new List<TagVersionRange<T>>();
 			foreach (TagVersionRange<T> tagVersionRange in this.tags)
 			{
-				bool flag = tagVersionRange.VersionRange.Document != textSnapshot.Document;
-				if (!flag)
+				if (tagVersionRange.VersionRange.Document == textSnapshot.Document)
 				{
-					TextSnapshotRange textSnapshotRange = tagVersionRange.VersionRange.Translate(textSnapshot);
-					bool isDeleted = textSnapshotRange.IsDeleted;
-					if (isDeleted)
+					TextSnapshotRange tagRange = tagVersionRange.VersionRange.Translate(textSnapshot);
+					if (tagRange.IsDeleted)
 					{
 						orphanedTags.Add(tagVersionRange);
 					}
 					else
 					{
-						foreach (TextSnapshotRange textSnapshotRange2 in snapshotRanges)
+						foreach (TextSnapshotRange snapshotRange in snapshotRanges)
 						{
-							bool flag2 = (textSnapshotRange2.IsZeroLength && textSnapshotRange.Contains(textSnapshotRange2)) || (textSnapshotRange.IsZeroLength && textSnapshotRange2.Contains(textSnapshotRange)) || textSnapshotRange2.OverlapsWith(textSnapshotRange);
-							if (flag2)
+							if ((snapshotRange.IsZeroLength && tagRange.Contains(snapshotRange)) || (tagRange.IsZeroLength && snapshotRange.Contains(tagRange)) || snapshotRange.OverlapsWith(tagRange))
 							{
-								yield return new TagSnapshotRange<T>(textSnapshotRange, tagVersionRange.Tag);
+								yield return new TagSnapshotRange<T>(tagRange, tagVersionRange.Tag);
 							}
 						}
 					}
@@ -83,68 +80,64 @@ namespace App.Editor
 
 		private void EndUpdate()
 		{
-			bool flag = false;
-			TextSnapshotRange textSnapshotRange;
+			bool updatesEnded = false;
+			TextSnapshotRange changedRange;
 			lock (this.syncRoot)
 			{
-				textSnapshotRange = this.pendingRange;
-				bool flag3 = this.updateCount > 0;
-				if (flag3)
+				changedRange = this.pendingRange;
+				if (this.updateCount > 0)
 				{
 					this.updateCount--;
 				}
-				flag = (this.updateCount == 0);
-				bool flag4 = flag;
-				if (flag4)
+				updatesEnded = (this.updateCount == 0);
+				if (updatesEnded)
 				{
 					this.pendingRange = TextSnapshotRange.Deleted;
 				}
 			}
-			bool flag5 = flag && !textSnapshotRange.IsDeleted;
-			if (flag5)
+			if (updatesEnded && !changedRange.IsDeleted)
 			{
-				base.OnTagsChanged(new TagsChangedEventArgs(textSnapshotRange));
+				base.OnTagsChanged(new TagsChangedEventArgs(changedRange));
 			}
 		}
 
-		private void InvalidateRange(ITextVersionRange A_0)
+		private void InvalidateRange(ITextVersionRange versionRange)
 		{
-			TextSnapshotRange textSnapshotRange = A_0.Translate(((ITextDocument)base.Document).CurrentSnapshot);
-			bool flag = this.updateCount > 0;
-			if (flag)
+			TextSnapshotRange snapshotRange = versionRange.Translate(base.Document.CurrentSnapshot);
+			if (this.updateCount > 0)
 			{
 				if (!this.pendingRange.IsDeleted)
 				{
-					this.pendingRange = new TextSnapshotRange(textSnapshotRange.Snapshot, TextRange.Union(this.pendingRange.TextRange, textSnapshotRange.TextRange));
+					this.pendingRange = new TextSnapshotRange(snapshotRange.Snapshot, TextRange.Union(this.pendingRange.TextRange, snapshotRange.TextRange));
 					return;
 				}
-				this.pendingRange = textSnapshotRange;
+				this.pendingRange = snapshotRange;
 			}
 			else
 			{
-				base.OnTagsChanged(new TagsChangedEventArgs(textSnapshotRange));
+				base.OnTagsChanged(new TagsChangedEventArgs(snapshotRange));
 			}
 		}
 
-		private void OnCollectionChanged(object A_0, NotifyCollectionChangedEventArgs A_1)
+		private void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
 		{
-			switch (A_1.Action)
+			switch (e.Action)
 			{
 			case NotifyCollectionChangedAction.Add:
-				foreach (TagVersionRange<T> tagVersionRange in A_1.NewItems)
+				foreach (TagVersionRange<T> tagVersionRange in e.NewItems)
 				{
 					this.InvalidateRange(tagVersionRange.VersionRange);
 				}
 				break;
 			case NotifyCollectionChangedAction.Remove:
-				foreach (TagVersionRange<T> tagVersionRange2 in A_1.OldItems)
+				foreach (TagVersionRange<T> tagVersionRange in e.OldItems)
 				{
-					this.InvalidateRange(tagVersionRange2.VersionRange);
+					this.InvalidateRange(tagVersionRange.VersionRange);
 				}
 				break;
 			default:
-				ITextSnapshot currentSnapshot = ((ITextDocument)base.Document).CurrentSnapshot;
-				this.InvalidateRange(currentSnapshot.Version.CreateRange(((ITextRangeProvider)currentSnapshot).TextRange));
+				ITextSnapshot currentSnapshot = base.Document.CurrentSnapshot;
+				this.InvalidateRange(currentSnapshot.Version.CreateRange(currentSnapshot.TextRange));
 				break;
 			}
 		}
@@ -159,10 +152,10 @@ namespace App.Editor
 
 		private class UpdateScope : DisposableObject
 		{
-			public UpdateScope(CollectionBackedTagger<T> A_0)
+			public UpdateScope(CollectionBackedTagger<T> tagger)
 			{
-				this.tagger = A_0;
-				A_0.IncrementUpdateCount();
+				this.tagger = tagger;
+				tagger.IncrementUpdateCount();
 			}
 
 			protected override void Dispose(bool disposing)
