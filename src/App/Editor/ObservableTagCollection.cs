@@ -28,9 +28,9 @@ namespace App.Editor
 			}
 		}
 
-        public TagVersionRange<T0> AddTagForLine(ITextSnapshotLine A_0, T0 A_1)
+        public TagVersionRange<T0> AddTagForLine(ITextSnapshotLine line, T0 tag)
 		{
-			TagVersionRange<T0> tagVersionRange = new TagVersionRange<T0>(A_0.SnapshotRange.ToVersionRange((TextRangeTrackingModes)20), A_1);
+			TagVersionRange<T0> tagVersionRange = new TagVersionRange<T0>(line.SnapshotRange.ToVersionRange((TextRangeTrackingModes)20), tag);
 			Add(tagVersionRange);
 			return tagVersionRange;
 		}
@@ -58,11 +58,11 @@ namespace App.Editor
 		{
 			lock (syncRoot)
 			{
-				int num = tagRanges.IndexOf(item);
-				if (num != -1)
+				int index = tagRanges.IndexOf(item);
+				if (index != -1)
 				{
-					tagRanges.RemoveAt(num);
-					this.OnCollectionChanged(NotifyCollectionChangedAction.Remove, item, num);
+					tagRanges.RemoveAt(index);
+					this.OnCollectionChanged(NotifyCollectionChangedAction.Remove, item, index);
 					return true;
 				}
 			}
@@ -79,19 +79,19 @@ namespace App.Editor
 			return tagRanges.GetEnumerator();
 		}
 
-		private void OnCollectionChanged(NotifyCollectionChangedAction A_0, TagVersionRange<T0> A_1, int A_2)
+		private void OnCollectionChanged(NotifyCollectionChangedAction action, TagVersionRange<T0> item, int index)
 		{
 			NotifyCollectionChangedEventHandler collectionChanged = this.CollectionChanged;
 			if (collectionChanged != null)
 			{
-				switch (A_0)
+				switch (action)
 				{
 				case NotifyCollectionChangedAction.Add:
 				case NotifyCollectionChangedAction.Remove:
-					collectionChanged(this, new NotifyCollectionChangedEventArgs(A_0, A_1, A_2));
+					collectionChanged(this, new NotifyCollectionChangedEventArgs(action, item, index));
 					break;
 				case NotifyCollectionChangedAction.Reset:
-					collectionChanged(this, new NotifyCollectionChangedEventArgs(A_0));
+					collectionChanged(this, new NotifyCollectionChangedEventArgs(action));
 					break;
 				}
 			}
