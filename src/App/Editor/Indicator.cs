@@ -74,7 +74,7 @@ namespace App.Editor
 	{
 		public override FrameworkElement CreateGlyph(IEditorViewLine viewLine, TagSnapshotRange<IIndicatorTag> tagRange, Rect bounds)
 		{
-			int num = 16;
+			int glyphSize = 16;
 			Brush background = viewLine.View.HighlightingStyleRegistry[MISAZAClassificationTypes.BookmarkEnabled].Background;
 			Canvas canvas = new Canvas();
 			Path path = PathFactory.CreatePath("");
@@ -85,8 +85,8 @@ namespace App.Editor
 			canvas.Children.Add(path);
 			return new Border
 			{
-				Width = (double)num,
-				Height = (double)num,
+				Width = glyphSize,
+				Height = glyphSize,
 				HorizontalAlignment = HorizontalAlignment.Center,
 				VerticalAlignment = VerticalAlignment.Center,
 				Child = canvas,
@@ -101,17 +101,17 @@ namespace App.Editor
 		{
 		}
 
-		protected override Brush GetBackgroundBrush(ExecutionStateTag period)
+		protected override Brush GetBackgroundBrush(ExecutionStateTag tag)
 		{
-			Color color = ((SolidColorBrush)this.GetForegroundBrush(period)).Color;
+			Color color = ((SolidColorBrush)this.GetForegroundBrush(tag)).Color;
 			color.A = 16;
 			return new SolidColorBrush(color);
 		}
 
-		protected override Brush GetForegroundBrush(ExecutionStateTag period)
+		protected override Brush GetForegroundBrush(ExecutionStateTag tag)
 		{
 			IClassificationType classificationType;
-			if (!period.IsSuspended)
+			if (!tag.IsSuspended)
 			{
 				classificationType = MISAZAClassificationTypes.CurrentExecutionHighlight;
 			}
@@ -119,8 +119,7 @@ namespace App.Editor
 			{
 				classificationType = MISAZAClassificationTypes.SuspendedExecutionHighlight;
 			}
-			IClassificationType classificationType2 = classificationType;
-			return base.View.HighlightingStyleRegistry[classificationType2].Foreground;
+			return base.View.HighlightingStyleRegistry[classificationType].Foreground;
 		}
 	}
 
@@ -132,9 +131,9 @@ namespace App.Editor
 			get;
 			private set;
 		}
-		public ExecutionStateTag(bool suspendedstack)
+		public ExecutionStateTag(bool isSuspended)
 		{
-			IsSuspended = suspendedstack;
+			IsSuspended = isSuspended;
 		}
 		#endregion
 	}
@@ -304,11 +303,11 @@ namespace App.Editor
 			}
 		}
 
-		public int FindInsertionIndex(T errorIndicatorLine)
+		public int FindInsertionIndex(T item)
 		{
 			lock(syncRoot)
 			{
-				int insertIndex = items.BinarySearch(errorIndicatorLine);
+				int insertIndex = items.BinarySearch(item);
 				if(insertIndex < 0)
 				{
 					insertIndex = ~insertIndex;
