@@ -62,7 +62,7 @@ namespace App.Editor
                         if (ShouldIndicate(_errorIndicatorLineCollection[index]))
                         {
                             ILine line = textSnapshot.Lines[lineNumber];
-                            yield return new TagSnapshotRange<IIndicatorTag>(line.SnapshotRange, (IIndicatorTag)_errorIndicatorLineCollection[index].Tag);
+                            yield return new TagSnapshotRange<IIndicatorTag>(line.SnapshotRange, _errorIndicatorLineCollection[index].Tag);
                         }
                         index++;
                     }

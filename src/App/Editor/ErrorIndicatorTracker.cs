@@ -20,14 +20,14 @@ namespace App.Editor
 			this.UnregisterLinesChangedNotifierCallbacks();
 		}
 
-		ErrorIndicatorTagger errorIndicatorColumnTagger
+		ErrorIndicatorTagger errorTagger
 		{ 
 			 get
 			{
 				return document.GetTagger<ErrorIndicatorTagger, IIndicatorTag>(true);
 			}
 		}
-		WarningIndicatorTagger customErrorIndicatorLineTagger
+		WarningIndicatorTagger warningTagger
 		{ 
 			 get
 			{
@@ -75,14 +75,14 @@ namespace App.Editor
 		// does the actual error indicator data handling and patching
 		ErrorIndicatorLineList errorIndicatorLines = new ErrorIndicatorLineList();
 		
-		public ErrorIndicatorTracker(IEditorDocument _document, EditorDocumentLinesChangedNotifier _linesChangedNotifier)
+		public ErrorIndicatorTracker(IEditorDocument document, EditorDocumentLinesChangedNotifier linesChangedNotifier)
 		{
 			this.DisposeLineIndicatorsImmediately = false;
 			this.DisposeColumnIndicatorsImmediately = false;
 			
-			this.document = _document;
-			this.document.Properties[(object)typeof(ErrorIndicatorLineList)] = (object)errorIndicatorLines;
-			this.linesChangedNotifier = _linesChangedNotifier;
+			this.document = document;
+			this.document.Properties[typeof(ErrorIndicatorLineList)] = errorIndicatorLines;
+			this.linesChangedNotifier = linesChangedNotifier;
 			
 			this.RegisterLinesChangedNotifierCallbacks();
 		}
@@ -111,11 +111,11 @@ namespace App.Editor
 
 		public bool TryGetIndicator(int line, out ErrorIndicatorSeverity severity, out int lineBeforeShifting)
 		{
-			ErrorIndicatorLineElement lElement = errorIndicatorLines.FindInsertionIndex(line);
-			if (lElement != null)
+			ErrorIndicatorLineElement lineElement = errorIndicatorLines.FindInsertionIndex(line);
+			if (lineElement != null)
 			{
-				lineBeforeShifting = lElement.LineBeforeShifting;
-				severity = lElement.Severity;
+				lineBeforeShifting = lineElement.LineBeforeShifting;
+				severity = lineElement.Severity;
 				return true;
 			}
 			else
@@ -158,14 +158,14 @@ namespace App.Editor
 			
 			if (DisposeLineIndicatorsImmediately == true)
 			{
-				customErrorIndicatorLineTagger.RefreshTags();
+				warningTagger.RefreshTags();
 				
 				DisposeLineIndicatorsImmediately = false;
 			}
 			
 			if (DisposeColumnIndicatorsImmediately == true)
 			{
-				errorIndicatorColumnTagger.RefreshTags();
+				errorTagger.RefreshTags();
 				
 				DisposeColumnIndicatorsImmediately = false;
 			}
@@ -176,9 +176,9 @@ namespace App.Editor
 			int startLine = eventArgs.StartLine;
 			int endLine = eventArgs.EndLine;
 
-			ErrorIndicatorLineElement lElementStart = errorIndicatorLines.FindInsertionIndex(startLine - 1);
-			ErrorIndicatorLineElement lElementEnd = errorIndicatorLines.FindInsertionIndex(endLine);
-			if (eventArgs.StartAndEndLineAreFullyMerged && (lElementStart == null || lElementEnd == null))
+			ErrorIndicatorLineElement elementBeforeStart = errorIndicatorLines.FindInsertionIndex(startLine - 1);
+			ErrorIndicatorLineElement elementAtEnd = errorIndicatorLines.FindInsertionIndex(endLine);
+			if (eventArgs.StartAndEndLineAreFullyMerged && (elementBeforeStart == null || elementAtEnd == null))
 				endLine--;
 
 			errorIndicatorLines.RemoveLines(startLine, endLine);
