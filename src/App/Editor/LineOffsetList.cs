@@ -8,15 +8,15 @@ namespace App.Editor
         /// <summary>
         /// Shifts every value from the position of the given value onward by the given delta.
         /// </summary>
-        public void ShiftFrom(int value0, int delta0)
+        public void ShiftFrom(int value, int delta)
         {
             lock (syncRoot)
             {
-                int index = this.FindInsertionIndex(value0);
+                int index = this.FindInsertionIndex(value);
                 if (index != -1)
                 {
                     for (int i = index; i < items.Count; i++)
-                        items[i] += delta0;
+                        items[i] += delta;
                 }
             }
         }
@@ -24,12 +24,12 @@ namespace App.Editor
         /// <summary>
         /// Removes all values within the given inclusive range.
         /// </summary>
-        public void RemoveLineRange(int value0, int value1)
+        public void RemoveLineRange(int startLine, int endLine)
         {
             lock (syncRoot)
             {
-                if (value0 <= value1)
-                    items.RemoveAll(delegate(int i) { return (i >= value0 && i <= value1); });
+                if (startLine <= endLine)
+                    items.RemoveAll(delegate(int line) { return (line >= startLine && line <= endLine); });
             }
         }
     }
