@@ -23,7 +23,7 @@ namespace App.Editor
 		{
 		}
 
-		private static Dictionary<DiagSeverity, IClassificationType> ersDict = new Dictionary<DiagSeverity, IClassificationType>
+		private static Dictionary<DiagSeverity, IClassificationType> squiggleTypes = new Dictionary<DiagSeverity, IClassificationType>
 			{
 				{ DiagSeverity.Err, MISAZAClassificationTypes.ErrorSquiggle },
 				{ DiagSeverity.Warn, MISAZAClassificationTypes.WarningSquiggle },
@@ -34,28 +34,28 @@ namespace App.Editor
 		{
 			if ((snapshotRanges == null) || (snapshotRanges.Count == 0) || (m_diagnostics == null)) yield break;
 
-			foreach (TextSnapshotRange tsr in snapshotRanges)
+			foreach (TextSnapshotRange snapshotRange in snapshotRanges)
 			{
-				TextSnapshotRange b = tsr.TranslateTo(m_diagnostics.Snapshot, TextRangeTrackingModes.Default);
-				int start = b.StartPosition.Line;
-				int end = b.EndPosition.Character == 0 && b.EndPosition.Line != b.StartPosition.Line ? b.EndPosition.Line - 1 : b.EndPosition.Line;
+				TextSnapshotRange rangeInDiagnostics = snapshotRange.TranslateTo(m_diagnostics.Snapshot, TextRangeTrackingModes.Default);
+				int start = rangeInDiagnostics.StartPosition.Line;
+				int end = rangeInDiagnostics.EndPosition.Character == 0 && rangeInDiagnostics.EndPosition.Line != rangeInDiagnostics.StartPosition.Line ? rangeInDiagnostics.EndPosition.Line - 1 : rangeInDiagnostics.EndPosition.Line;
 				for (int line = start; line <= end; ++line)
 				{
                     List<DiagnosticInfo> diags = m_diagnostics[line];
-					foreach (DiagnosticInfo di in diags)
+					foreach (DiagnosticInfo diagnostic in diags)
 					{
-                        if (b.IsZeroLength)
+                        if (rangeInDiagnostics.IsZeroLength)
                         {
-                            if (!b.TextRange.IntersectsWith(di.Range))
+                            if (!rangeInDiagnostics.TextRange.IntersectsWith(diagnostic.Range))
                                 continue;
                         }
-                        else if (!di.Range.OverlapsWith(b.TextRange))
+                        else if (!diagnostic.Range.OverlapsWith(rangeInDiagnostics.TextRange))
                             continue;
 
-						TextSnapshotRange r = new TextSnapshotRange(m_diagnostics.Snapshot, di.Range);
-						TextSnapshotRange trr = r.TranslateTo(tsr.Snapshot, TextRangeTrackingModes.IncludeStartIfGrowing | TextRangeTrackingModes.IncludeEndIfGrowing);
-						var tag = ersDict[di.Severity];
-						yield return new TagSnapshotRange<ISquiggleTag>(trr, new SquiggleTag(tag, new PlainTextContentProvider(di.Message)));
+						TextSnapshotRange diagnosticRange = new TextSnapshotRange(m_diagnostics.Snapshot, diagnostic.Range);
+						TextSnapshotRange tagRange = diagnosticRange.TranslateTo(snapshotRange.Snapshot, TextRangeTrackingModes.IncludeStartIfGrowing | TextRangeTrackingModes.IncludeEndIfGrowing);
+						var classificationType = squiggleTypes[diagnostic.Severity];
+						yield return new TagSnapshotRange<ISquiggleTag>(tagRange, new SquiggleTag(classificationType, new PlainTextContentProvider(diagnostic.Message)));
 					}
 				}
 			}
