@@ -65,30 +65,30 @@ namespace NationalInstruments.MISAZA.SourceEditor
         {
             Brush stroke = styleRegistry[MISAZAClassificationTypes.BreakpointFrame].Foreground;
             Brush fill = IsEnabled ? styleRegistry[MISAZAClassificationTypes.BreakpointEnabled].Foreground : styleRegistry[MISAZAClassificationTypes.BreakpointDisabled].Foreground;
-            double innerxLocation = Math.Round(Math.Min(bounds.Width, bounds.Height) - 2);
+            double innerSize = Math.Round(Math.Min(bounds.Width, bounds.Height) - 2);
 
-            Point p1 = new Point(innerxLocation / 2, 0);
-            Point p2 = new Point(innerxLocation, innerxLocation / 2);
-            Point p3 = new Point(innerxLocation / 2, innerxLocation);
-            Point p4 = new Point(0, innerxLocation / 2);
+            Point p1 = new Point(innerSize / 2, 0);
+            Point p2 = new Point(innerSize, innerSize / 2);
+            Point p3 = new Point(innerSize / 2, innerSize);
+            Point p4 = new Point(0, innerSize / 2);
 
-            PointCollection myPointCollection = new PointCollection();
-            myPointCollection.Add(p1);
-            myPointCollection.Add(p2);
-            myPointCollection.Add(p3);
-            myPointCollection.Add(p4);
+            PointCollection points = new PointCollection();
+            points.Add(p1);
+            points.Add(p2);
+            points.Add(p3);
+            points.Add(p4);
 
-            Grid grid = new Grid() { Width = innerxLocation, Height = innerxLocation };
-            Polygon diamondMe = new Polygon()
+            Grid grid = new Grid() { Width = innerSize, Height = innerSize };
+            Polygon diamond = new Polygon()
             {
                 Fill = fill,
                 Stroke = stroke,
-                Points = myPointCollection,
+                Points = points,
                 Margin = new Thickness(1),
                 Stretch = Stretch.Fill
             };
 
-            grid.Children.Add(diamondMe);
+            grid.Children.Add(diamond);
             return grid;
 
         }
@@ -97,16 +97,16 @@ namespace NationalInstruments.MISAZA.SourceEditor
         {
             Brush stroke = styleRegistry[MISAZAClassificationTypes.BreakpointFrame].Foreground;
             Brush fill = IsEnabled ? styleRegistry[MISAZAClassificationTypes.BreakpointConditional].Foreground : styleRegistry[MISAZAClassificationTypes.BreakpointDisabled].Foreground;
-            double innerxLocation = Math.Round(Math.Min(bounds.Width, bounds.Height) - 3);
-            Grid grid = new Grid() { Width = innerxLocation, Height = innerxLocation };
+            double innerSize = Math.Round(Math.Min(bounds.Width, bounds.Height) - 3);
+            Grid grid = new Grid() { Width = innerSize, Height = innerSize };
 
             Rectangle rectangle = new Rectangle()
             {
                 Fill = fill,
                 Stroke = stroke,
                 Margin = new Thickness(1),
-                RadiusX = innerxLocation / 4,
-                RadiusY = innerxLocation / 4
+                RadiusX = innerSize / 4,
+                RadiusY = innerSize / 4
             };
 
             grid.Children.Add(rectangle);

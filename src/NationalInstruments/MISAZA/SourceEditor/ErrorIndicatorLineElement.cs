@@ -14,14 +14,14 @@ namespace NationalInstruments.MISAZA.SourceEditor
 		const int kMaxErrorCount = 10;
 
 		/// <summary>
-		/// Number of errors annoted in p_list
+		/// Number of errors annoted in columnElements
 		/// </summary>
 		private int NumberOfErrors { get; set; }
 
 		/// <summary>
 		/// Errors associated with line, each error is a sub-line
 		/// </summary>
-		private SortedCollection<ErrorIndicatorColumnElement> p_list = new SortedCollection<ErrorIndicatorColumnElement>();
+		private SortedCollection<ErrorIndicatorColumnElement> columnElements = new SortedCollection<ErrorIndicatorColumnElement>();
 
 		/// <summary>
 		/// Constructor
@@ -68,11 +68,11 @@ namespace NationalInstruments.MISAZA.SourceEditor
 			{
 				if (this.NumberOfErrors < kMaxErrorCount)
 				{
-					if (this.p_list.Contains(element))
+					if (this.columnElements.Contains(element))
 						return;
 
 					this.NumberOfErrors += 1;
-					this.p_list.Add(element);
+					this.columnElements.Add(element);
 
 					// Atleast one of the error annotated will be of type Error
 					if (element.Severity == ErrorIndicatorSeverity.Error)
@@ -96,11 +96,11 @@ namespace NationalInstruments.MISAZA.SourceEditor
 		/// <param name="element">ErrorIndicatorColumnElement</param>
 		public void UpdateErrorSeverityAtIncludeDirective(ErrorIndicatorColumnElement element)
 		{
-			for (int index = 0; index < p_list.Count; index++)
+			for (int index = 0; index < columnElements.Count; index++)
 			{
-				if (p_list[index].Severity == ErrorIndicatorSeverity.WarningAtIncludeDirective)
+				if (columnElements[index].Severity == ErrorIndicatorSeverity.WarningAtIncludeDirective)
 				{
-					p_list[index].Severity = element.Severity;
+					columnElements[index].Severity = element.Severity;
 					this.Severity = ErrorIndicatorSeverity.Error;
 					ConstructErrorTag();
 					break;
@@ -117,12 +117,12 @@ namespace NationalInstruments.MISAZA.SourceEditor
 			string msgString;
 
 			const int headerLength = 18;
-			string cStringReturn = ("").PadRight(headerLength);
+			string separator = ("").PadRight(headerLength);
 
-			var messageList = from col in p_list
+			var messageList = from col in columnElements
 							  select col.Text;
 
-			msgString = string.Join(cStringReturn, messageList);
+			msgString = string.Join(separator, messageList);
 
 			// Error count is greater than the max number of errors diaplayed, add string to tell user more error are absent
 			if (NumberOfErrors > kMaxErrorCount)
@@ -149,7 +149,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
 
 		public void RemoveAllErrorIndicators()
 		{
-			p_list.Clear();
+			columnElements.Clear();
 			this.NumberOfErrors = 0;
 		}
 

@@ -29,9 +29,9 @@ namespace NationalInstruments.MISAZA.SourceEditor
             image.VerticalAlignment = VerticalAlignment.Bottom;
 
             // scale glyph size to available bounds
-            double fScale = (this.Severity == ErrorIndicatorSeverity.Warning) ? 0.75 : 0.6;
+            double scale = (this.Severity == ErrorIndicatorSeverity.Warning) ? 0.75 : 0.6;
 
-            Grid grid = new Grid() { Width = bounds.Width * fScale, Height = bounds.Height * fScale, Children = { image } };
+            Grid grid = new Grid() { Width = bounds.Width * scale, Height = bounds.Height * scale, Children = { image } };
 
             return grid;
         }

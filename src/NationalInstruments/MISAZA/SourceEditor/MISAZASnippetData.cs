@@ -88,12 +88,12 @@ namespace NationalInstruments.MISAZA.SourceEditor
     {
         public static string MakeStringAnsiCompatible(string str, string replacementStr, int codePage, out bool stringWasIncompatible)
         {
-            var exFallback = new System.Text.DecoderExceptionFallback();
-            var encoding = System.Text.Encoding.GetEncoding(codePage, new System.Text.EncoderExceptionFallback(), exFallback);
+            var decoderFallback = new System.Text.DecoderExceptionFallback();
+            var encoding = System.Text.Encoding.GetEncoding(codePage, new System.Text.EncoderExceptionFallback(), decoderFallback);
             var foundNotCompatible = false;
             try
             {
-                var bytes = encoding.GetBytes(str);
+                encoding.GetBytes(str);
             }
             catch (System.Text.EncoderFallbackException)
             {
@@ -103,7 +103,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
             string ret;
             if (foundNotCompatible)
             {
-                encoding = System.Text.Encoding.GetEncoding(codePage, new System.Text.EncoderReplacementFallback(replacementStr), exFallback);
+                encoding = System.Text.Encoding.GetEncoding(codePage, new System.Text.EncoderReplacementFallback(replacementStr), decoderFallback);
                 var bytes = encoding.GetBytes(str);
                 ret = encoding.GetString(bytes);
                 stringWasIncompatible = true;
@@ -153,7 +153,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
             {
                 List<DiagnosticInfo> list;
                 if (!m_diagnostics.TryGetValue(lineNumber, out list))
-                    list = nullList;
+                    list = emptyList;
                 return list;
             }
         }
@@ -169,17 +169,17 @@ namespace NationalInstruments.MISAZA.SourceEditor
         public void Add(int line, int col, int length, DiagSeverity severity, string message)
         {
             var position = Snapshot.PositionToOffset(new ActiproSoftware.Text.TextPosition(line, col));
-            EnsurePath(line);
+            EnsureLine(line);
             m_diagnostics[line].Add(new DiagnosticInfo(position, position + length, severity, message));
         }
 
-        private void EnsurePath(int lineNumber)
+        private void EnsureLine(int lineNumber)
         {
             if (!m_diagnostics.ContainsKey(lineNumber))
                 m_diagnostics[lineNumber] = new List<DiagnosticInfo>();
         }
 
-        static List<DiagnosticInfo> nullList = new List<DiagnosticInfo>();
+        static List<DiagnosticInfo> emptyList = new List<DiagnosticInfo>();
     }
     public class ErrorIndicatorColumnElement : IComparable<ErrorIndicatorColumnElement>
     {
