@@ -151,17 +151,17 @@ namespace NationalInstruments.MISAZA.SourceEditor
             SetHighlightingStyleForeground(classificationType, TextUtilities.ToColor(argb, useAlpha));
         }
 
-        private void SetHighlightingStyleForeground(string A_0, System.Windows.Media.Color A_1)
+        private void SetHighlightingStyleForeground(string classificationTypeName, System.Windows.Media.Color color)
         {
-            SolidColorBrush solidColorBrush = new SolidColorBrush(A_1);
-            IClassificationType classificationType = HighlightingStyleRegistry[A_0];
+            SolidColorBrush solidColorBrush = new SolidColorBrush(color);
+            IClassificationType classificationType = HighlightingStyleRegistry[classificationTypeName];
             if (classificationType != null)
             {
                 HighlightingStyleRegistry[classificationType].Foreground = solidColorBrush;
             }
             else
             {
-                HighlightingStyleRegistry.Register(MISAZAClassificationTypes.GetClassificationType(A_0), new HighlightingStyle()
+                HighlightingStyleRegistry.Register(MISAZAClassificationTypes.GetClassificationType(classificationTypeName), new HighlightingStyle()
                 {
                     Foreground = solidColorBrush
                 });
@@ -173,15 +173,15 @@ namespace NationalInstruments.MISAZA.SourceEditor
             SetHighlightingStyleBackground(classificationType, TextUtilities.ToColor(argb, useAlpha));
         }
 
-        private void SetHighlightingStyleBackground(string A_0, System.Windows.Media.Color A_1)
+        private void SetHighlightingStyleBackground(string classificationTypeName, System.Windows.Media.Color color)
         {
             SolidColorBrush solidColorBrush;
             IClassificationType classificationType;
-            solidColorBrush = new SolidColorBrush(A_1);
-            classificationType = HighlightingStyleRegistry[A_0];
-            if (A_0 == Resources.Editor)
+            solidColorBrush = new SolidColorBrush(color);
+            classificationType = HighlightingStyleRegistry[classificationTypeName];
+            if (classificationTypeName == Resources.Editor)
             {
-                SetForegroundLuminanceColor(A_1);
+                SetForegroundLuminanceColor(color);
             }
             if (classificationType != null)
             {
@@ -189,7 +189,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
             }
             else
             {
-                HighlightingStyleRegistry.Register(MISAZAClassificationTypes.GetClassificationType(A_0), new HighlightingStyle()
+                HighlightingStyleRegistry.Register(MISAZAClassificationTypes.GetClassificationType(classificationTypeName), new HighlightingStyle()
                 {
                     Background = solidColorBrush
                 });
@@ -201,45 +201,45 @@ namespace NationalInstruments.MISAZA.SourceEditor
             SetHighlightingStyleBorderColor(classificationType, TextUtilities.ToColor(argb, useAlpha));
         }
 
-        private void SetHighlightingStyleBorderColor(string A_0, System.Windows.Media.Color A_1)
+        private void SetHighlightingStyleBorderColor(string classificationTypeName, System.Windows.Media.Color color)
         {
-            SolidColorBrush solidColorBrush = new SolidColorBrush(A_1);
-            IClassificationType classificationType = HighlightingStyleRegistry[A_0];
+            SolidColorBrush solidColorBrush = new SolidColorBrush(color);
+            IClassificationType classificationType = HighlightingStyleRegistry[classificationTypeName];
             if (classificationType != null)
             {
                 HighlightingStyleRegistry[classificationType].BorderBrush = solidColorBrush;
             }
             else
             {
-                HighlightingStyleRegistry.Register(MISAZAClassificationTypes.GetClassificationType(A_0), new HighlightingStyle()
+                HighlightingStyleRegistry.Register(MISAZAClassificationTypes.GetClassificationType(classificationTypeName), new HighlightingStyle()
                 {
                     BorderBrush = solidColorBrush
                 });
             }
         }
 
-        private void SetHighlightingStyleLineStyle(string A_0, HighlightingStyleLineStyle A_1)
+        private void SetHighlightingStyleLineStyle(string classificationTypeName, HighlightingStyleLineStyle lineStyle)
         {
-            IClassificationType classificationType = HighlightingStyleRegistry[A_0];
+            IClassificationType classificationType = HighlightingStyleRegistry[classificationTypeName];
             if (classificationType != null)
             {
-                HighlightingStyleRegistry[classificationType].BorderStyle = A_1;
+                HighlightingStyleRegistry[classificationType].BorderStyle = lineStyle;
             }
             else
             {
-                HighlightingStyleRegistry.Register(MISAZAClassificationTypes.GetClassificationType(A_0), new HighlightingStyle()
+                HighlightingStyleRegistry.Register(MISAZAClassificationTypes.GetClassificationType(classificationTypeName), new HighlightingStyle()
                 {
-                    BorderStyle = A_1
+                    BorderStyle = lineStyle
                 });
             }
         }
 
         public void SetHighlightingStyleFontFamilyName(string classificationType, string fontFamilyName)
         {
-            IClassificationType classificationType1 = HighlightingStyleRegistry[classificationType];
-            if (classificationType1 != null)
+            IClassificationType registeredType = HighlightingStyleRegistry[classificationType];
+            if (registeredType != null)
             {
-                HighlightingStyleRegistry[classificationType1].FontFamilyName = fontFamilyName;
+                HighlightingStyleRegistry[registeredType].FontFamilyName = fontFamilyName;
             }
             else
             {
@@ -252,11 +252,11 @@ namespace NationalInstruments.MISAZA.SourceEditor
 
         public void SetHighlightingStyleFontSize(string classificationType, int fontSize)
         {
-            IClassificationType classificationType1 = HighlightingStyleRegistry[classificationType];
+            IClassificationType registeredType = HighlightingStyleRegistry[classificationType];
             double wpfFontSizeInPoints = fontSize * pointsAndPixelsRatio;
-            if (classificationType1 != null)
+            if (registeredType != null)
             {
-                HighlightingStyleRegistry[classificationType1].FontSize = wpfFontSizeInPoints;
+                HighlightingStyleRegistry[registeredType].FontSize = wpfFontSizeInPoints;
             }
             else
             {
@@ -270,15 +270,15 @@ namespace NationalInstruments.MISAZA.SourceEditor
         private void SetForegroundLuminanceColor(System.Windows.Media.Color backgroundColor)
         {
             IClassificationType classificationType = HighlightingStyleRegistry[Resources.Editor];
-            System.Windows.Media.Color black = Colors.White;
+            System.Windows.Media.Color currentBackgroundColor = Colors.White;
             double luminance = TextUtilities.GetLuminance(backgroundColor);
             if (HighlightingStyleRegistry[classificationType].Background != null)
             {
-                black = (HighlightingStyleRegistry[classificationType].Background as SolidColorBrush).Color;
+                currentBackgroundColor = (HighlightingStyleRegistry[classificationType].Background as SolidColorBrush).Color;
             }
-            double foreGroundLuminance = TextUtilities.GetLuminance(black);
-            if (foreGroundLuminance < luminanceMidPointRange && luminance >= luminanceMidPointRange ||
-                foreGroundLuminance >= luminanceMidPointRange && luminance < luminanceMidPointRange)
+            double currentBackgroundLuminance = TextUtilities.GetLuminance(currentBackgroundColor);
+            if (currentBackgroundLuminance < luminanceMidPointRange && luminance >= luminanceMidPointRange ||
+                currentBackgroundLuminance >= luminanceMidPointRange && luminance < luminanceMidPointRange)
             {
                 ThemeName themeName = luminance >= luminanceMidPointRange ? ThemeName.Vista : ThemeName.ExpressionDark;
                 ThemeManager.CurrentTheme = themeName.ToString();
