@@ -62,20 +62,20 @@ namespace NationalInstruments.MISAZA.SourceEditor
     {
       this.m_Editor.PrintSettings.IsLineNumberMarginVisible = this.m_Preferences.GetPrintingPreference<bool>(HTMLDocumentEvents2_onkeypressEventHandler.b("587E5257596060556650656A4E69655B4E616C55596C6055664E5956597155826557A1", 12));
       this.m_Editor.PrintSettings.IsPageNumberMarginVisible = this.m_Preferences.GetPrintingPreference<bool>(HTMLDocumentEvents2_onkeypressEventHandler.b("587E5257596060556650656A4E69655B4E616C55596C6055664E5956597155826557A3707F", 12));
-      bool printingPreference = this.m_Preferences.GetPrintingPreference<bool>(HTMLDocumentEvents2_onkeypressEventHandler.b("587E5257596060556650656A4E69655B4E616C55596C6055664E5956597155825760597B7C", 12));
-      bool printingPreference2 = this.m_Preferences.GetPrintingPreference<bool>(HTMLDocumentEvents2_onkeypressEventHandler.b("587E5257596060556650656A4E69655B4E616C55596C6055664E5956597155825760547B7B", 12));
-      bool printingPreference3 = this.m_Preferences.GetPrintingPreference<bool>(HTMLDocumentEvents2_onkeypressEventHandler.b("587E5257596060556650656A4E69655B4E616C55596C6055664E5956597155825760576F7E", 12));
+      bool showDate = this.m_Preferences.GetPrintingPreference<bool>(HTMLDocumentEvents2_onkeypressEventHandler.b("587E5257596060556650656A4E69655B4E616C55596C6055664E5956597155825760597B7C", 12));
+      bool showTime = this.m_Preferences.GetPrintingPreference<bool>(HTMLDocumentEvents2_onkeypressEventHandler.b("587E5257596060556650656A4E69655B4E616C55596C6055664E5956597155825760547B7B", 12));
+      bool showTitle = this.m_Preferences.GetPrintingPreference<bool>(HTMLDocumentEvents2_onkeypressEventHandler.b("587E5257596060556650656A4E69655B4E616C55596C6055664E5956597155825760576F7E", 12));
       this.m_Editor.PrintSettings.IsWordWrapGlyphMarginVisible = this.m_Preferences.GetPrintingPreference<bool>(HTMLDocumentEvents2_onkeypressEventHandler.b("587E5257596060556650656A4E69655B4E616C55596C6055664E5956597155825760517A7378797E7B7B49", 12));
       this.m_Editor.PrintSettings.IsWhitespaceVisible = this.m_Preferences.GetPrintingPreference<bool>(HTMLDocumentEvents2_onkeypressEventHandler.b("587E5257596060556650656A4E69655B4E616C55596C6055664E5956597155823E645A6F7C657E4C5161625D65666970A149606258776072A27867A4", 12));
       this.m_Editor.PrintSettings.IsSyntaxHighlightingEnabled = this.m_Editor.Document.Language.Key == HTMLDocumentEvents2_onkeypressEventHandler.b("6F6F6F", 12);
-      if (printingPreference3 || printingPreference || printingPreference2)
+      if (showTitle || showDate || showTime)
       {
         string text = "";
-        if (printingPreference3)
+        if (showTitle)
         {
           text += documentTitle;
         }
-        if (printingPreference)
+        if (showDate)
         {
           if (!string.IsNullOrEmpty(text))
           {
@@ -83,7 +83,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
           }
           text += DateTime.Now.ToLongDateString();
         }
-        if (printingPreference2)
+        if (showTime)
         {
           if (!string.IsNullOrEmpty(text))
           {
