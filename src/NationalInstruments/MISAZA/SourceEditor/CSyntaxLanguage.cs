@@ -65,7 +65,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
             this.RegisterService<CodeSnippetProvider>(this.codeSnippetSessionProvider);
         }
 
-        private void HandleShowFunctionAndVariableSnippetsOnTab(bool newBool) => this.codeSnippetSessionProvider.ShowSnippetsOnTab = newBool;
+        private void HandleShowFunctionAndVariableSnippetsOnTab(bool showSnippetsOnTab) => this.codeSnippetSessionProvider.ShowSnippetsOnTab = showSnippetsOnTab;
 
         private void RegisterQuickInfoSessionFilter()
         {
@@ -95,7 +95,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
             DynamicLexicalState dynamicLexicalState = (this.GetService<ILexer>() as DynamicLexer).LexicalStates["ExtraCommentDelimiters"];
             DynamicLexicalPatternGroup dynamicLexicalPatternGroup = dynamicLexicalState.LexicalPatternGroups["ExtraCommentDelimiters"];
 
-            using (IDisposable lexerChangeBatch = ((MergableLexerBase)(this.GetService<ILexer>() as MergableLexerBase)).CreateChangeBatch())
+            using (IDisposable lexerChangeBatch = (this.GetService<ILexer>() as MergableLexerBase).CreateChangeBatch())
             {
                 if (addPatterns)
                 {
@@ -116,7 +116,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
             DynamicLexicalState dynamicLexicalState = (this.GetService<ILexer>() as DynamicLexer).LexicalStates["DisabledKeywords"];
             DynamicLexicalPatternGroup dynamicLexicalPatternGroup = dynamicLexicalState.LexicalPatternGroups["DisabledKeywords"];
 
-            using (IDisposable lexerChangeBatch = ((MergableLexerBase)(this.GetService<ILexer>() as MergableLexerBase)).CreateChangeBatch())
+            using (IDisposable lexerChangeBatch = (this.GetService<ILexer>() as MergableLexerBase).CreateChangeBatch())
             {
                 dynamicLexicalPatternGroup.Patterns.Clear();
                 if (keywords != string.Empty)
@@ -129,24 +129,24 @@ namespace NationalInstruments.MISAZA.SourceEditor
 
         private void InitializeKeywordAndTypeTokenIdsToMatchEnums()
         {
-            CTokensIds dummy;
-            var languageService = (this.GetService<ILexer>() as DynamicLexer);
-            foreach (var lexicalState in languageService.LexicalStates)
+            CTokensIds tokenId;
+            var lexer = (this.GetService<ILexer>() as DynamicLexer);
+            foreach (var lexicalState in lexer.LexicalStates)
             {
-                if (Enum.TryParse<CTokensIds>(lexicalState.DefaultTokenKey, out dummy))
-                    lexicalState.DefaultTokenId = (int)dummy;
-                foreach (var luaScope in lexicalState.LexicalScopes)
+                if (Enum.TryParse<CTokensIds>(lexicalState.DefaultTokenKey, out tokenId))
+                    lexicalState.DefaultTokenId = (int)tokenId;
+                foreach (var lexicalScope in lexicalState.LexicalScopes)
                 {
-                    if (Enum.TryParse<CTokensIds>(luaScope.StartLexicalPatternGroup.TokenKey, out dummy))
-                        luaScope.StartLexicalPatternGroup.TokenId = (int)dummy;
-                    if (Enum.TryParse<CTokensIds>(luaScope.EndLexicalPatternGroup.TokenKey, out dummy))
-                        luaScope.EndLexicalPatternGroup.TokenId = (int)dummy;
+                    if (Enum.TryParse<CTokensIds>(lexicalScope.StartLexicalPatternGroup.TokenKey, out tokenId))
+                        lexicalScope.StartLexicalPatternGroup.TokenId = (int)tokenId;
+                    if (Enum.TryParse<CTokensIds>(lexicalScope.EndLexicalPatternGroup.TokenKey, out tokenId))
+                        lexicalScope.EndLexicalPatternGroup.TokenId = (int)tokenId;
                 }
 
                 foreach (var patternGroup in lexicalState.LexicalPatternGroups)
                 {
-                    if (Enum.TryParse<CTokensIds>(patternGroup.TokenKey, out dummy))
-                        patternGroup.TokenId = (int)dummy;
+                    if (Enum.TryParse<CTokensIds>(patternGroup.TokenKey, out tokenId))
+                        patternGroup.TokenId = (int)tokenId;
                 }
             }
         }
