@@ -8,7 +8,7 @@ namespace App.Editor {
         public IOutliningSource GetOutliningSource(ITextSnapshot snapshot) {
             // Only parse data that is a ParseResult yields a source; anything else gives no
             // outlining.
-            if (snapshot.Document is ICodeDocument document && (document.ParseData as ParseResult)?.ᜀ() is SnapshotSource source) {
+            if (snapshot.Document is ICodeDocument document && (document.ParseData as ParseResult)?.Data is SnapshotSource source) {
                 // Parse results may lag behind edits, so regions are moved onto the requested
                 // snapshot first.
                 source.TranslateTo(snapshot);

@@ -111,7 +111,7 @@ namespace App.Editor
 
 		public bool TryGetIndicator(int line, out ErrorIndicatorSeverity severity, out int lineBeforeShifting)
 		{
-			ErrorIndicatorLineElement lineElement = errorIndicatorLines.FindInsertionIndex(line);
+			ErrorIndicatorLineElement lineElement = errorIndicatorLines.FindLineElement(line);
 			if (lineElement != null)
 			{
 				lineBeforeShifting = lineElement.LineBeforeShifting;
@@ -176,8 +176,8 @@ namespace App.Editor
 			int startLine = eventArgs.StartLine;
 			int endLine = eventArgs.EndLine;
 
-			ErrorIndicatorLineElement elementBeforeStart = errorIndicatorLines.FindInsertionIndex(startLine - 1);
-			ErrorIndicatorLineElement elementAtEnd = errorIndicatorLines.FindInsertionIndex(endLine);
+			ErrorIndicatorLineElement elementBeforeStart = errorIndicatorLines.FindLineElement(startLine - 1);
+			ErrorIndicatorLineElement elementAtEnd = errorIndicatorLines.FindLineElement(endLine);
 			if (eventArgs.StartAndEndLineAreFullyMerged && (elementBeforeStart == null || elementAtEnd == null))
 				endLine--;
 

@@ -22,15 +22,15 @@ namespace App.Editor
 {
     class EditorAdornmentLayers
     {
-        private static AdornmentLayerDefinition _m_AdornmentLayer;
+        private static AdornmentLayerDefinition m_AdornmentLayer;
 
         public static AdornmentLayerDefinition AdornmentLayer
         {
             get
             {
-                if (_m_AdornmentLayer == null)
+                if (m_AdornmentLayer == null)
                 {
-                    _m_AdornmentLayer = new AdornmentLayerDefinition("FastOcclusion", new Ordering[]
+                    m_AdornmentLayer = new AdornmentLayerDefinition("FastOcclusion", new Ordering[]
                         {
                             new Ordering(AdornmentLayerDefinitions.TextBackground.Key, OrderPlacement.After),
                             new Ordering(AdornmentLayerDefinitions.Highlight.Key, OrderPlacement.After),
@@ -42,7 +42,7 @@ namespace App.Editor
                         });
                 }
 
-                return _m_AdornmentLayer;
+                return m_AdornmentLayer;
             }
         }
     }

@@ -244,7 +244,7 @@ namespace App.Editor
 			}
 		}
 
-		public ErrorIndicatorLineElement FindInsertionIndex(int line)
+		public ErrorIndicatorLineElement FindLineElement(int line)
 		{
 			ErrorIndicatorLineElement item = new ErrorIndicatorLineElement(line);
 			ErrorIndicatorLineElement lineElement = null;

@@ -21,8 +21,6 @@ namespace App.Editor
         }
 
         public void SetSource(SnapshotSource source) => Data = source;
-
-        public SnapshotSource ᜀ() => Data;
     }
 
     /// <summary>

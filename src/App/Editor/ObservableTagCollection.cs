@@ -7,9 +7,9 @@ using ActiproSoftware.Text.Tagging;
 
 namespace App.Editor
 {
-	internal class ObservableTagCollection<T0> : ICollection<TagVersionRange<T0>>, INotifyCollectionChanged where T0 : ITag
+	internal class ObservableTagCollection<T> : ICollection<TagVersionRange<T>>, INotifyCollectionChanged where T : ITag
 	{
-		private List<TagVersionRange<T0>> tagRanges = new List<TagVersionRange<T0>>();
+		private List<TagVersionRange<T>> tagRanges = new List<TagVersionRange<T>>();
 
 		private object syncRoot = new object();
 
@@ -19,7 +19,7 @@ namespace App.Editor
 
 		public bool IsReadOnly => false;
 
-		public void Add(TagVersionRange<T0> item)
+		public void Add(TagVersionRange<T> item)
 		{
 			lock (syncRoot)
 			{
@@ -28,9 +28,9 @@ namespace App.Editor
 			}
 		}
 
-        public TagVersionRange<T0> AddTagForLine(ITextSnapshotLine line, T0 tag)
+        public TagVersionRange<T> AddTagForLine(ITextSnapshotLine line, T tag)
 		{
-			TagVersionRange<T0> tagVersionRange = new TagVersionRange<T0>(line.SnapshotRange.ToVersionRange((TextRangeTrackingModes)20), tag);
+			TagVersionRange<T> tagVersionRange = new TagVersionRange<T>(line.SnapshotRange.ToVersionRange((TextRangeTrackingModes)20), tag);
 			Add(tagVersionRange);
 			return tagVersionRange;
 		}
@@ -44,17 +44,17 @@ namespace App.Editor
 			}
 		}
 
-		public bool Contains(TagVersionRange<T0> item)
+		public bool Contains(TagVersionRange<T> item)
 		{
 			return tagRanges.Contains(item);
 		}
 
-		public void CopyTo(TagVersionRange<T0>[] array, int arrayIndex)
+		public void CopyTo(TagVersionRange<T>[] array, int arrayIndex)
 		{
 			tagRanges.CopyTo(array, arrayIndex);
 		}
 
-		public bool Remove(TagVersionRange<T0> item)
+		public bool Remove(TagVersionRange<T> item)
 		{
 			lock (syncRoot)
 			{
@@ -69,7 +69,7 @@ namespace App.Editor
 			return false;
 		}
 
-		public IEnumerator<TagVersionRange<T0>> GetEnumerator()
+		public IEnumerator<TagVersionRange<T>> GetEnumerator()
 		{
 			return tagRanges.GetEnumerator();
 		}
@@ -79,7 +79,7 @@ namespace App.Editor
 			return tagRanges.GetEnumerator();
 		}
 
-		private void OnCollectionChanged(NotifyCollectionChangedAction action, TagVersionRange<T0> item, int index)
+		private void OnCollectionChanged(NotifyCollectionChangedAction action, TagVersionRange<T> item, int index)
 		{
 			NotifyCollectionChangedEventHandler collectionChanged = this.CollectionChanged;
 			if (collectionChanged != null)

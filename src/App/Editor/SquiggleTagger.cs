@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using NationalInstruments.MISAZA.SourceEditor;
 using ActiproSoftware.Text;
 using ActiproSoftware.Text.Logging;
-using ActiproSoftware.Text.Tagging;
-using ActiproSoftware.Text.Tagging.Implementation;
 using ActiproSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt;
 using ActiproSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.Implementation;
 

@@ -27,7 +27,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
         private ErrorIndicatorTracker m_documentErrorIndicatorContextProvider;
         private TokenNavigator m_tokenReaderManager;
         private BookmarkManager m_documentBookmarkContextProvider;
-        private TextSearchManager m_searchManger;
+        private TextSearchManager m_searchManager;
         private ITextChange m_activeTextChange;
 
         private DocumentTextEditor m_mergeableTextChangeModeManager;
@@ -91,7 +91,7 @@ namespace NationalInstruments.MISAZA.SourceEditor
             m_documentErrorIndicatorContextProvider = new ErrorIndicatorTracker(m_document, m_documentLinesChangedNotifier);
             m_tokenReaderManager = new TokenNavigator(m_document);
             m_documentBookmarkContextProvider = new BookmarkManager(m_document);
-            m_searchManger = new TextSearchManager(m_document);
+            m_searchManager = new TextSearchManager(m_document);
             ReadOnly = false;
             ContentsCodepage = 65001;
         }
@@ -399,23 +399,23 @@ namespace NationalInstruments.MISAZA.SourceEditor
             else
                 startOffset = Document.CurrentSnapshot.PositionToOffset(startPosition);
 
-            m_searchManger.SetSearchParams(null == m_editorControl ? null : m_editorControl.codeEditor.ActiveView, wordWrap, caseSensitive, backwardSearch, selectedSearchStarted, selectedText, text, null, useRegex, wholeWord, startOffset);
+            m_searchManager.SetSearchParams(null == m_editorControl ? null : m_editorControl.codeEditor.ActiveView, wordWrap, caseSensitive, backwardSearch, selectedSearchStarted, selectedText, text, null, useRegex, wholeWord, startOffset);
 
-            ISearchResultSet searchResultSet = m_searchManger.FindNext();
+            ISearchResultSet searchResultSet = m_searchManager.FindNext();
             return searchResultSet;
         }
         public ISearchResultSet FindAll(string text, bool caseSensitive, bool wordWrap, bool wholeWord, bool selectedText, bool useRegex)
         {
-            m_searchManger.SetSearchParams(null == m_editorControl ? null : m_editorControl.codeEditor.ActiveView, wordWrap, caseSensitive, false, false, selectedText, text, null, useRegex, wholeWord, 0);
+            m_searchManager.SetSearchParams(null == m_editorControl ? null : m_editorControl.codeEditor.ActiveView, wordWrap, caseSensitive, false, false, selectedText, text, null, useRegex, wholeWord, 0);
 
-            ISearchResultSet searchResultSet = m_searchManger.FindAll();
+            ISearchResultSet searchResultSet = m_searchManager.FindAll();
             return searchResultSet;
         }
         public ISearchResultSet ReplaceAll(string text, string replaceText, bool caseSensitive, bool wordWrap, bool wholeWord, bool selectedText, bool useRegex)
         {
-            m_searchManger.SetSearchParams(null == m_editorControl ? null : m_editorControl.codeEditor.ActiveView, wordWrap, caseSensitive, false, false, selectedText, text, replaceText, useRegex, wholeWord, null == m_editorControl || null == m_editorControl.codeEditor.ActiveView ? 0 : m_editorControl.codeEditor.ActiveView.Selection.FirstOffset);
+            m_searchManager.SetSearchParams(null == m_editorControl ? null : m_editorControl.codeEditor.ActiveView, wordWrap, caseSensitive, false, false, selectedText, text, replaceText, useRegex, wholeWord, null == m_editorControl || null == m_editorControl.codeEditor.ActiveView ? 0 : m_editorControl.codeEditor.ActiveView.Selection.FirstOffset);
 
-            ISearchResultSet searchResultSet = m_searchManger.ReplaceAll();
+            ISearchResultSet searchResultSet = m_searchManager.ReplaceAll();
             return searchResultSet;
         }
 
